@@ -1,0 +1,10 @@
+namespace Modules.App.Data.Tips
+{
+    /// <summary>
+    /// Tip given by its key.
+    /// </summary>
+    public class Tip
+    {
+        public string Key;
+    }
+}

@@ -1,0 +1,14 @@
+using SQLite4Unity3d;
+
+namespace Modules.App.Services.SQLite.Wrap
+{
+	public class SqKarma
+	{
+		[AutoIncrement, PrimaryKey]
+		public int id { get; set; }
+
+		public int seedId;
+
+		public byte[] data { get; set; }
+	}
+}

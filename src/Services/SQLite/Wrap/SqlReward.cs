@@ -1,0 +1,16 @@
+using SQLite4Unity3d;
+
+namespace Modules.App.Services.SQLite.Wrap
+{
+	public class SqlReward
+	{
+		[PrimaryKey, AutoIncrement]
+		public int id { get; set; }
+
+		public int rewardId { get; set; }
+
+		public SqlReward()
+		{
+		}
+	}
+}
