@@ -1,4 +1,3 @@
-using Common.ManagedCached;
 using Common.Utils;
 using Modules.App.Models.Base;
 using UnityEngine;

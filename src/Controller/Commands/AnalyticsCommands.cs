@@ -65,7 +65,7 @@ namespace Modules.App.Controller.Commands
             }
 
             // The Adjust event fires only on the first Viber login, when the count equals 1.
-            if (player.LoginViberCount == 1)
+            if (player.NumberConnectViber == 1)
             {
                 _appInject.AnalyticsService.LogAdjustEvent("ViberLogin");
             }
@@ -83,7 +83,7 @@ namespace Modules.App.Controller.Commands
             }
 
             // The Adjust event fires only on the first guest login.
-            if (player.LoginGuestCount == 1)
+            if (player.NumberConnectGuest == 1)
             {
                 _appInject.AnalyticsService.LogAdjustEvent("GuestLogin");
             }

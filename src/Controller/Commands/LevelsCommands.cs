@@ -134,7 +134,7 @@ namespace Modules.App.Controller.Commands
         {
             // Offline, the first-win analytics is sent from local counts; online, it waits for the
             // server statistics to overwrite them.
-            if (_appInject.LanmezaCommands.HasInternet() == false)
+            if (_appInject.ViberCommands.HasInternet() == false)
             {
                 if (level.Result.NumberOfWins == 1)
                 {
@@ -150,7 +150,7 @@ namespace Modules.App.Controller.Commands
                 {
                     _appInject.AnalyticsService.LogAdjustLevelCompleted(level.Number);
                 }
-            });
+            }, null);
         }
 
         /// <summary>

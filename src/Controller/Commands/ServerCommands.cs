@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Modules.App.Controller.Commands.Base;
 using Modules.App.Data.Gifts;
-using Modules.App.Data.Games;
 using Modules.App.Data.Levels;
 using Modules.App.Data.Powerups;
 using Modules.App.Data.Purchases;
@@ -1342,23 +1341,14 @@ namespace Modules.App.Controller.Commands
                 return;
             }
 
-            var purchasePrice = purchase.Price;
             var product = purchase.Product;
-            // The offline path makes its own SpendCoins call for the price and records the
-            // purchase with OfflineService.
-            var isSpended = _appInject.CoinsCommands.SpendCoins((int) purchasePrice.Price);
-            if (isSpended)
+            // The coins were spent by InternalPurchaseCommon; the purchase is recorded with
+            // OfflineService.
+            _appInject.OfflineService.InternalPurchase();
+            _appInject.PlayerCommands.AddVirtualResource(product.Resource);
+            if (onCompleted != null)
             {
-                _appInject.OfflineService.InternalPurchase();
-                _appInject.PlayerCommands.AddVirtualResource(product.Resource);
-                if (onCompleted != null)
-                {
-                    onCompleted();
-                }
-            }
-            else if (onFail != null)
-            {
-                onFail();
+                onCompleted();
             }
         }
 

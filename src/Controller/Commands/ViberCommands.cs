@@ -1,12 +1,8 @@
 using System;
 using Common.Utils;
-using Modules.App.Context.Const;
 using Modules.App.Controller.Commands.Base;
 using Modules.App.Data.Users;
 using Modules.App.Services.Const;
-using Modules.App.Services.Dialog;
-using Modules.App.Services.Dialog.ResultStatus;
-using Modules.App.Services.Dialog.Type;
 using Modules.App.Services.Error;
 using Modules.App.Services.Localization;
 using Modules.App.Services.Network;
@@ -14,8 +10,6 @@ using Modules.App.Services.Resource.Sprites.Const;
 using Modules.App.Services.Viber;
 using Modules.App.Services.Viber.Type;
 using Modules.App.Services.Viber.Response;
-using Modules.App.Services.Viber.Configs;
-using Modules.App.Services.Viber.Response.Interface;
 using UnityEngine;
 
 namespace Modules.App.Controller.Commands
@@ -46,13 +40,12 @@ namespace Modules.App.Controller.Commands
 		}
 
 		/// <summary>
-		/// Clears OnConnectionComplete and OnConnectionFailed; OnConnectionCanceled, set in
-		/// Initialize, is left assigned here.
+		/// Clears OnConnectionComplete and OnConnectionCanceled, set in Initialize.
 		/// </summary>
 		public override void Release()
 		{
 			ViberService.OnConnectionComplete = null;
-			ViberService.OnConnectionFailed = null;
+			ViberService.OnConnectionCanceled = null;
 
 			base.Release();
 		}

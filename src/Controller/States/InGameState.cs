@@ -680,12 +680,9 @@ namespace Modules.App.Controller.States
 
         private void ChangeState()
         {
-            // The pre-level popup returns to the journey map; after a level the app goes to the
-            // lobby.
-            var type = _levelTargetPopup.LevelTargetPopupType == LevelTargetPopupType.PreLevel
-                ? StateType.Journey
-                : StateType.Lobby;
-            _appInject.StateManager.Activate(type);
+            // Back to the map goes through the lobby loading state, which loads the map and clears
+            // the game.
+            _appInject.StateManager.Activate(StateType.LoadingLobby);
         }
 
         private void OutOfMovesPopup_ClosePopup()

@@ -1,5 +1,6 @@
 namespace Modules.App.Controller.States {
     using System.Collections;
+    using Base;
     using Services.Const;
     using Data.Levels;
     using Data.RateUs;

@@ -1,6 +1,5 @@
 using Modules.App.Data.Resources;
 using Modules.App.Data.Users;
-using ModestTree;
 
 namespace Modules.App.Data.Rewards
 {

@@ -1,5 +1,3 @@
-using ModestTree;
-
 namespace Modules.App.Data.Socials
 {
     /// <summary>

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ModestTree;
 
 namespace Modules.App.Data.Socials
 {

@@ -1,5 +1,4 @@
 using System;
-using Common.ManagedCached;
 using Common.Utils;
 using Modules.App.Data.RateUs;
 

@@ -6,7 +6,6 @@ using Modules.App.Data.Settings.Configuration.Tracking.Adjust;
 using Modules.App.Data.Settings.Configuration.Tracking.Delta;
 using Modules.App.Data.Users;
 using Modules.App.Services.Base;
-using Modules.App.Services.Purchases;
 using Modules.App.Services.State.Types;
 using UnityEngine;
 using Modules.App.Services.Analytics;

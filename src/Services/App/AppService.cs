@@ -1,15 +1,10 @@
 using System;
 using System.Collections;
-using Analytics;
 using Modules.App.Controller.Lobby;
 using Modules.App.Models.Types.Const;
 using Modules.App.Services.Analytics;
 using Modules.App.Services.Base;
-using Modules.App.Services.Purchases;
-using Modules.App.Services.Root;
 using Modules.App.Services.State;
-using Modules.App.Services.Tracker;
-using Modules.App.Services.User;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

@@ -1,4 +1,3 @@
-using Analytics;
 using Common.Tools.Singleton;
 using Modules.App.Context;
 using Modules.App.Context.Inject;

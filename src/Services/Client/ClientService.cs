@@ -116,7 +116,7 @@ namespace Modules.App.Services.Client
 			return LoaderLevelDataFromResource.LoadTarget (numberLevel);
 		}
 
-		public LevelConfig GetLevel(int numberLevel, int numberSeed) 
+		public LevelConfig GetLevel(int numberLevel, int numberSeed = 0) 
 		{
 			return LoaderLevelDataFromResource.LoadLevel (numberLevel, numberSeed);
 		}
@@ -127,7 +127,7 @@ namespace Modules.App.Services.Client
 			return _currentPlayer.Lifes == 5;
 		}
 
-		public bool HasLifes(long timeFromServer) 
+		public bool HasLifes(long timeFromServer = 0) 
 		{
 			UpdateTimerAndLife (timeFromServer);
 			return _currentPlayer.Lifes > 0; 
@@ -151,7 +151,7 @@ namespace Modules.App.Services.Client
 			AddLifes (1, timeFromServer);
 		}
 
-		public void RemoveLife(long timeFromServer) 
+		public void RemoveLife(long timeFromServer = 0) 
 		{
 			RemoveLifes (1, timeFromServer);
 		}
@@ -216,7 +216,7 @@ namespace Modules.App.Services.Client
 			return timerLifeUser;
 		}
 
-		public DateTime UpdateTimerProgress(long timeFromServer) 
+		public DateTime UpdateTimerProgress(long timeFromServer = 0) 
 		{
 			return _appInject.TimeLifeController.UpdateTimeProgress (timeFromServer);
 		}
@@ -441,6 +441,10 @@ namespace Modules.App.Services.Client
 
 		void ConnectionServer_ConnectionStateChange (bool state)
 		{
+			if (state)
+			{
+				_appInject.OfflineService.SendBuffer ();
+			}
 			if (state && _appInject.ViberCommands.HasViberAuth())
 			{
 				_appInject.ViberCommands.DownloadFriendsPhoto ();

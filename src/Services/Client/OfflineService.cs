@@ -1,5 +1,7 @@
 using Modules.App.Services.Base;
 using Modules.App.Services.Client.Data;
+using Modules.App.Services.Network.Data;
+using Newtonsoft.Json;
 
 namespace Modules.App.Services.Client
 {
@@ -46,6 +48,27 @@ namespace Modules.App.Services.Client
         public void TutorialRecord(object data)
         {
             _buffer.Push(BufferDataType.TutorialRecord, data);
+        }
+
+        /// <summary>
+        /// Sends the level and tutorial results buffered while offline, then empties the buffer.
+        /// </summary>
+        public void SendBuffer()
+        {
+            var items = _buffer.Read();
+            _buffer.ClearBuffer();
+            foreach (var item in items)
+            {
+                if (item.type == BufferDataType.LevelResult)
+                {
+                    _appInject.NetworkService.LevelRecord(JsonConvert.DeserializeObject<LevelArgs>(item.data),
+                        response => _appInject.PlayerCommands.SetGameResources(response.timestamp, response.user_model), null);
+                }
+                else
+                {
+                    _appInject.NetworkService.TutorialRecord(JsonConvert.DeserializeObject<TutorialArgs>(item.data), null, null);
+                }
+            }
         }
     }
 }

@@ -1,6 +1,5 @@
 using Modules.App.Services.Base;
 using UnityEngine;
-using Modules.App.Data.Daily;
 using Modules.App.Services.Resource.Prefabs.Const;
 using Modules.App.Services.Const;
 

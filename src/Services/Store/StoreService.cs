@@ -4,7 +4,6 @@ using Modules.App.Data.Purchases;
 using Modules.App.Data.Resources;
 using Modules.App.Data.Settings.Configuration.Store;
 using Modules.App.Helpers;
-using Modules.App.Model.Core.Interfaces;
 using Modules.App.Services.Base;
 using Modules.App.Services.Store.Constants;
 using Modules.Game.Core.Context.Scope.Signals;

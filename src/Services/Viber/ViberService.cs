@@ -50,7 +50,7 @@ namespace Modules.App.Services.Viber
         /// Resolved on every access, so AppContext.Instance must exist before any method that uses
         /// it runs.
         /// </summary>
-        private AppContextInject _appInject { get { return AppContext.Instance.AppContextInject; } }
+        private AppContextInject _appInject { get { return Modules.App.Context.AppContext.Instance.AppContextInject; } }
 
         /// <summary>
         /// Backed by a static field, so the token is shared by every instance of this component.

@@ -1,17 +1,10 @@
-using Common.UI.Implementations;
 using m3core.v3.type;
 using Modules.App.Context.Inject;
 using Modules.App.Controller.Characters;
-using Modules.App.Controller.Play;
 using Modules.App.Controller.States.InGame;
-using Modules.App.Data.StaticData.Collections;
 using Modules.App.Services.Audio.Const;
-using Modules.Game.Core.Common.Extention;
 using Modules.Game.Core.Context.Scope.Signals;
 using Modules.Game.Core.Controller.Task.Base;
-using Modules.Game.Core.Controller.Task.Finish;
-using Modules.Game.Core.Controller.Task.Hint;
-using Modules.Game.Core.Controller.Task.Playing;
 using Modules.Game.Setup;
 using System.Collections.Generic;
 using UnityEngine;

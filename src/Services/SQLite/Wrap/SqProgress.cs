@@ -1,5 +1,5 @@
 using Newtonsoft.Json;
-using SQLite4Unity3d;
+using SQLite;
 using System;
 
 namespace Modules.App.Services.SQLite.Wrap

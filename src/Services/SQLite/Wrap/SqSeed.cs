@@ -1,6 +1,6 @@
 using m3core.v3.impl;
 using Newtonsoft.Json;
-using SQLite4Unity3d;
+using SQLite;
 
 namespace Modules.App.Services.SQLite.Wrap
 {

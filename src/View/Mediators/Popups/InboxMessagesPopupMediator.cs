@@ -5,7 +5,6 @@ using Modules.App.Data.Resources;
 using Modules.App.Data.Rewards;
 using Modules.App.Data.Users;
 using Modules.App.Services.Const;
-using Modules.App.View.Common;
 using Modules.App.View.Mediators.Base;
 using Modules.App.View.UI.Popups;
 using Modules.App.View.UI.Panels.PopupsPanels.Inbox;
@@ -212,7 +211,13 @@ namespace Modules.App.View.Mediators.Popups
 
         private void InboxMessagesPopup_UpdateFriendAvatars(User friend)
         {
-            _inboxMessagesPopup.SetMessagesPanelItemAvatar(friend.Id, friend.Avatar);
+            foreach (Gift gift in _appInject.GiftsModel.IncomingGifts)
+            {
+                if (gift.Friend.Id == friend.Id)
+                {
+                    _inboxMessagesPopup.SetMessagesPanelItemAvatar(gift.Id, friend.Avatar);
+                }
+            }
         }
 
         #endregion

@@ -9,7 +9,6 @@ using Modules.App.Services.Analytics;
 using Modules.App.Services.Const;
 using Modules.App.Services.Error;
 using Modules.App.Services.Network.Data;
-using Modules.App.Services.Time;
 using Modules.App.View.Mediators.Base;
 using Modules.App.View.UI.Popups;
 using UnityEngine;
@@ -290,7 +289,7 @@ namespace Modules.App.View.Mediators.Popups
                     _appInject.RewardModel.CurrentReward = reward;
                     _appInject.UIService.ShowRewardPopup(RewardPopupTypes.Notification);
                     _appInject.RewardModel.CurrentReward = null;
-                });
+                }, null);
             }
 
             _appInject.AnalyticsService.LogDDNAInviteSent(friend);
@@ -311,7 +310,7 @@ namespace Modules.App.View.Mediators.Popups
                     _appInject.RewardModel.CurrentReward = socialReward;
                     _appInject.UIService.ShowRewardPopup(RewardPopupTypes.Notification);
                     _appInject.RewardModel.CurrentReward = null;
-                });
+                }, null);
             }
 
             Reward reward = _appInject.RewardModel.GetRewardByActionType(RewardForActionType.GiftFromFriend);

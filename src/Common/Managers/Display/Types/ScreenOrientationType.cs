@@ -1,0 +1,8 @@
+namespace Common.Managers.Display.Types
+{
+    public enum ScreenOrientationType
+    {
+        Portrait,
+        Landscape
+    }
+}

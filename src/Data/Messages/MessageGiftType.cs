@@ -1,0 +1,6 @@
+namespace Modules.App.Data.Messages
+{
+    public enum MessageGiftType
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Modules.App.Data.Settings.Environment.Types
+{
+    public enum BuildEnvironmentType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Modules.App.Services.Viber.Response
+{
+	/// <summary>
+	/// Answer to the playing-status report; nothing in it is read.
+	/// </summary>
+	public class StatusResponse
+	{
+	}
+}

@@ -1,0 +1,14 @@
+// Stands in for the Adjust SDK's com.adjust.sdk.AdjustLogLevel (the SDK is not here).
+namespace com.adjust.sdk
+{
+    public enum AdjustLogLevel
+    {
+        Verbose = 1,
+        Debug,
+        Info,
+        Warn,
+        Error,
+        Assert,
+        Suppress
+    }
+}

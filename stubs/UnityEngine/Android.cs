@@ -1,0 +1,46 @@
+// Stand-in for UnityEngine.AndroidJavaClass and UnityEngine.AndroidJavaObject, the bridge to
+// Java: it answers as an Android device that has the Viber app installed.
+namespace UnityEngine
+{
+    public class AndroidJavaObject
+    {
+        private readonly string _className;
+
+        internal AndroidJavaObject(string className)
+        {
+            _className = className;
+        }
+
+        /// <summary>
+        /// A static field holding a Java object (e.g. UnityPlayer.currentActivity).
+        /// </summary>
+        public T GetStatic<T>(string fieldName)
+        {
+            if (typeof(T) == typeof(AndroidJavaObject))
+            {
+                return (T)(object)new AndroidJavaObject(_className + "." + fieldName);
+            }
+            return default(T);
+        }
+
+        /// <summary>
+        /// The device's answer to a static Java call: yes to a boolean question such as
+        /// MainActivity.hasClientViber(activity), since Viber is installed.
+        /// </summary>
+        public T CallStatic<T>(string methodName, params object[] args)
+        {
+            if (typeof(T) == typeof(bool))
+            {
+                return (T)(object)true;
+            }
+            return default(T);
+        }
+    }
+
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className) : base(className)
+        {
+        }
+    }
+}
