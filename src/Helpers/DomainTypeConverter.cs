@@ -3,7 +3,6 @@ using Common.Utils;
 using Modules.App.Data.Powerups;
 using Modules.App.Data.RateUs;
 using Modules.App.Data.Resources;
-using Modules.App.Services.Network.Commands;
 using Modules.App.Services.Network.Data;
 using Modules.App.View.UI.Panels;
 using Modules.Game.Core.Data.Types.Enum.Input;

@@ -41,6 +41,11 @@ namespace UnityEngine
             return _gameObject.GetComponentInChildren<T>(includeInactive);
         }
 
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            return _gameObject.GetComponentsInChildren(typeof(T), includeInactive).ConvertAll(component => (T)(object)component).ToArray();
+        }
+
         public T GetComponentInChildren<T>()
         {
             return _gameObject.GetComponentInChildren<T>(false);

@@ -7,6 +7,7 @@ namespace Modules.App.Data.Purchases
     public enum PurchaseFailTypes
     {
         PurchaseCancelled,
+        PurchaseFailed,
         ServerFailed
     }
 }

@@ -70,7 +70,7 @@ namespace Modules.App.Services.Store
 
 		private void PurchaseFailed()
 		{
-			_appInject.PurchaseFailedSignal.Dispatch(_appInject.StoreModel.CurrentPurchase, PurchaseFailTypes.PurchaseCancelled);
+			_appInject.PurchaseFailedSignal.Dispatch(_appInject.StoreModel.CurrentPurchase, PurchaseFailTypes.PurchaseFailed);
 		}
 
 		private void PurchaseCancelled()

@@ -1,4 +1,6 @@
 using Modules.App.View.UI.Base;
+using UnityEngine;
+using UnityEngine.UI;
 
 namespace Modules.App.View.UI.Strips
 {
@@ -7,5 +9,27 @@ namespace Modules.App.View.UI.Strips
     /// </summary>
     public class GoalReinforcementStrip : UIViewBase
     {
+        #region PRIVATE_VARS
+
+        [SerializeField]
+        private Text _titleText;
+        [SerializeField]
+        private Text _messageText;
+
+        #endregion
+
+        #region PUBLIC_METHODS
+
+        public void SetTitle(string title)
+        {
+            _titleText.text = title;
+        }
+
+        public void SetMessage(string message)
+        {
+            _messageText.text = message;
+        }
+
+        #endregion
     }
 }

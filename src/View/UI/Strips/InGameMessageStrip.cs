@@ -1,5 +1,7 @@
 using System;
 using Modules.App.View.UI.Base;
+using UnityEngine;
+using UnityEngine.UI;
 
 namespace Modules.App.View.UI.Strips
 {
@@ -15,6 +17,11 @@ namespace Modules.App.View.UI.Strips
         #endregion
 
         #region PRIVATE_VARS
+
+        [SerializeField]
+        private Text _titleText;
+        [SerializeField]
+        private Text _messageText;
 
         private InGameMessageStripType _messageStripType;
 
@@ -34,6 +41,16 @@ namespace Modules.App.View.UI.Strips
         public void SetType(InGameMessageStripType messageStripType)
         {
             _messageStripType = messageStripType;
+        }
+
+        public void SetTitle(string title)
+        {
+            _titleText.text = title;
+        }
+
+        public void SetMessage(string message)
+        {
+            _messageText.text = message;
         }
 
         #endregion

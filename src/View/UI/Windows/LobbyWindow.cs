@@ -1,3 +1,4 @@
+using System;
 using Modules.App.View.UI.Base;
 using Modules.App.View.UI.Panels;
 using UnityEngine;
@@ -11,6 +12,12 @@ namespace Modules.App.View.UI.Windows
     /// </summary>
     public class LobbyWindow : UIViewBase
     {
+        #region EVENTS
+
+        public event Action InboxButtonClicked;
+
+        #endregion
+
         #region PRIVATE_VARS
 
         [SerializeField]
@@ -51,6 +58,25 @@ namespace Modules.App.View.UI.Windows
         public void HideSettingsPanel()
         {
             _settingsPanel.HideSettingsPanel();
+        }
+
+        #endregion
+
+        #region BUTTONS_METHODS
+
+        public void OnInboxButtonClicked()
+        {
+            OnInboxClicked();
+        }
+
+        #endregion
+
+        #region EVENT_CALLBACKS
+
+        private void OnInboxClicked()
+        {
+            if (InboxButtonClicked != null)
+                InboxButtonClicked();
         }
 
         #endregion

@@ -1,3 +1,4 @@
+using System;
 using Modules.App.View.UI.Base;
 using UnityEngine;
 using UnityEngine.UI;
@@ -10,6 +11,13 @@ namespace Modules.App.View.UI.Windows
     /// </summary>
     public class MenuWindow : UIViewBase
     {
+        #region EVENTS
+
+        public event Action ConnectToViberButtonClicked;
+        public event Action ConnectAsGuestButtonClicked;
+
+        #endregion
+
         #region PRIVATE_VARS
 
         [SerializeField]
@@ -56,6 +64,36 @@ namespace Modules.App.View.UI.Windows
             base.Initialize();
 
             SetWindowType(MenuWindowType.Loading);
+        }
+
+        #endregion
+
+        #region BUTTONS_METHODS
+
+        public void OnConnectToViberButtonClicked()
+        {
+            OnConnectToViberClicked();
+        }
+
+        public void OnConnectAsGuestButtonClicked()
+        {
+            OnConnectAsGuestClicked();
+        }
+
+        #endregion
+
+        #region EVENT_CALLBACKS
+
+        private void OnConnectToViberClicked()
+        {
+            if (ConnectToViberButtonClicked != null)
+                ConnectToViberButtonClicked();
+        }
+
+        private void OnConnectAsGuestClicked()
+        {
+            if (ConnectAsGuestButtonClicked != null)
+                ConnectAsGuestButtonClicked();
         }
 
         #endregion
