@@ -1,10 +1,44 @@
-// The Unity player stand-in: starts the game-server stand-in, loads the Preloader scene and runs frames,
-// reading the player's commands from standard input or from a file given as the argument.
+// The Unity player stand-in's console: starts the game, then reads the player's commands, one a
+// line, from the file given as the argument or from standard input, running frames meanwhile.
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+
 public static class Program
 {
     public static int Main(string[] args)
     {
-        System.Console.WriteLine("The Preloader scene has no builder yet.");
-        return 1;
+        var saves = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "match3-player");
+        PlayerHost.Start(saves);
+
+        var lines = new BlockingCollection<string>();
+        var reader = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
+        new Thread(() =>
+        {
+            string line;
+            while ((line = reader.ReadLine()) != null)
+            {
+                lines.Add(line);
+            }
+            lines.CompleteAdding();
+        }) { IsBackground = true }.Start();
+
+        // A script runs its next command once the frames after the last one have settled.
+        var settle = args.Length > 0 ? 0.5f : 0f;
+        while (!Application.IsQuitRequested && !lines.IsCompleted)
+        {
+            if (lines.TryTake(out var command))
+            {
+                Console.Write(PlayerHost.Execute(command));
+                Engine.RunFor(settle);
+            }
+            else
+            {
+                Engine.RunFor(1f / 60f);
+            }
+        }
+        return 0;
     }
 }

@@ -20,6 +20,7 @@ namespace UnityEngine.SceneManagement
         private static readonly List<PendingLoad> _pending = new List<PendingLoad>();
         private static string _building;
         private static string _active;
+        private static readonly HashSet<GameObject> _filledChildren = new HashSet<GameObject>();
 
         /// <summary>
         /// The build code of a scene: it creates the scene's GameObjects and components.
@@ -133,6 +134,7 @@ namespace UnityEngine.SceneManagement
             _pending.Clear();
             _building = null;
             _active = null;
+            _filledChildren.Clear();
         }
 
         private static bool HasBuilder(string sceneName)
@@ -259,7 +261,7 @@ namespace UnityEngine.SceneManagement
             }
             if (typeof(Component).IsAssignableFrom(fieldType) && !IsUnityType(fieldType))
             {
-                var existing = FindInScene(fieldType, sceneName);
+                var existing = FindInScene(fieldType, sceneName).FindAll(component => !IsFilledChild(component.transform));
                 if (existing.Count > 0)
                 {
                     field.SetValue(owner, existing[0]);
@@ -293,9 +295,26 @@ namespace UnityEngine.SceneManagement
             }
         }
 
+        /// <summary>
+        /// What is filled in for one owner's field is its own, as the parts of a prefab are: no
+        /// other owner's field gets it.
+        /// </summary>
+        private static bool IsFilledChild(Transform transform)
+        {
+            for (; transform != null; transform = transform.parent)
+            {
+                if (_filledChildren.Contains(transform.gameObject))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         private static GameObject NewChild(Component owner, string name)
         {
             var child = new GameObject(name);
+            _filledChildren.Add(child);
             child.transform.parent = owner.transform;
             return child;
         }

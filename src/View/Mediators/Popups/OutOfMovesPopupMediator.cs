@@ -72,10 +72,11 @@ namespace Modules.App.View.Mediators.Popups
 
             _appInject.ConnectionService.CheckConnection(() =>
             {
-                // Without enough coins the shop opens over the popup; Buy stays blocked until the
-                // popup is shown again.
+                // Without enough coins the shop opens over the popup; once coins are bought there,
+                // Buy works again.
                 if (!_appInject.CoinsCommands.HasCoinsFor((int)_purchase.Price.Price))
                 {
+                    _purchaseClicked = false;
                     _appInject.UIService.ShowShopPopup();
                     return;
                 }

@@ -1,0 +1,121 @@
+// Stands in for the game server and the messenger's REST API (neither is here): an HttpListener on 127.0.0.1 that
+// answers POST /api (the game commands), GET /api/bin/static.json (the static data file it was started with),
+// POST /viber/... (the messenger) and GET /share/photo/{id} (a blank image). One request at a time, in memory.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Threading;
+
+public static class GameServer
+{
+    /// <summary>
+    /// A 1x1 transparent GIF.
+    /// </summary>
+    private static readonly byte[] BlankImage = Convert.FromBase64String("R0lGODlhAQABAIAAAAAAAP///yH5BAEAAAAALAAAAAABAAEAAAIBRAA7");
+
+    private static HttpListener _listener;
+    private static ServerStore _store;
+    private static GameApi _game;
+    private static ViberApi _viber;
+
+    /// <summary>
+    /// Starts listening on prefix (e.g. "http://127.0.0.1:8765/"); later calls do nothing.
+    /// </summary>
+    public static void Start(string prefix, string staticDataPath)
+    {
+        if (_listener != null)
+        {
+            return;
+        }
+        _store = new ServerStore(staticDataPath);
+        _game = new GameApi(_store);
+        _viber = new ViberApi(_store);
+        _listener = new HttpListener();
+        _listener.Prefixes.Add(prefix);
+        _listener.Start();
+        new Thread(Serve) { IsBackground = true }.Start();
+    }
+
+    private static void Serve()
+    {
+        while (true)
+        {
+            var context = _listener.GetContext();
+            try
+            {
+                Answer(context);
+            }
+            catch (Exception exception)
+            {
+                Console.Error.WriteLine("game server: " + exception);
+                context.Response.StatusCode = 500;
+            }
+            context.Response.Close();
+        }
+    }
+
+    private static void Answer(HttpListenerContext context)
+    {
+        var path = context.Request.Url.AbsolutePath;
+        string body;
+        using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
+        {
+            body = reader.ReadToEnd();
+        }
+
+        if (path == "/api" && context.Request.HttpMethod == "POST")
+        {
+            Write(context, "application/json", _game.Answer(ParseForm(body)));
+        }
+        else if (path == "/api/bin/static.json")
+        {
+            Write(context, "application/json", _store.StaticFile);
+        }
+        else if (path.StartsWith("/viber/"))
+        {
+            Write(context, "application/json", _viber.Answer(path.Substring("/viber".Length), body));
+        }
+        else if (path.StartsWith("/share/photo/"))
+        {
+            Write(context, "image/gif", BlankImage);
+        }
+        else
+        {
+            context.Response.StatusCode = 404;
+        }
+    }
+
+    private static void Write(HttpListenerContext context, string contentType, string text)
+    {
+        if (text == null)
+        {
+            context.Response.StatusCode = 404;
+            return;
+        }
+        Write(context, contentType, Encoding.UTF8.GetBytes(text));
+    }
+
+    private static void Write(HttpListenerContext context, string contentType, byte[] bytes)
+    {
+        context.Response.ContentType = contentType;
+        context.Response.ContentLength64 = bytes.Length;
+        context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+    }
+
+    /// <summary>
+    /// An application/x-www-form-urlencoded body.
+    /// </summary>
+    private static Dictionary<string, string> ParseForm(string body)
+    {
+        var form = new Dictionary<string, string>();
+        foreach (var pair in body.Split('&', StringSplitOptions.RemoveEmptyEntries))
+        {
+            var equals = pair.IndexOf('=');
+            var name = equals < 0 ? pair : pair.Substring(0, equals);
+            form[WebUtility.UrlDecode(name)] = equals < 0 ? string.Empty : WebUtility.UrlDecode(pair.Substring(equals + 1));
+        }
+        return form;
+    }
+}
