@@ -8,14 +8,13 @@ using System.Reflection;
 using System.Text;
 using Modules.App.View.UI.Base;
 using Modules.Game.Setup;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 public static class PlayerHost
 {
-    public const string ServerPrefix = "http://127.0.0.1:8765/";
-
     /// <summary>
     /// Starts the server stand-in (once a process) and the game, with its saves under persistentDataPath.
     /// </summary>
@@ -24,7 +23,10 @@ public static class PlayerHost
         Engine.Reset();
         Directory.CreateDirectory(persistentDataPath);
         Application.SetPersistentDataPath(persistentDataPath);
-        GameServer.Start(ServerPrefix, Path.Combine(Resources.RootPath, "static_data.json"));
+        // The server stand-in listens where the game's settings send its requests.
+        var settings = JObject.Parse(File.ReadAllText(Path.Combine(Resources.RootPath, "BuildEnvironment.json")));
+        var server = new Uri((string)settings["_serverConfiguration"]["RequestURL"]).GetLeftPart(UriPartial.Authority) + "/";
+        GameServer.Start(server, Path.Combine(Resources.RootPath, "static_data.json"));
         Scenes.Register();
         SceneManager.LoadScene("Preloader");
     }
