@@ -59,6 +59,7 @@ public class CommandsTests : IDisposable
         serviceScope.SQLGameService.InitializeConnection();
         serviceScope.TimeLifeController = new TimeLifeController();
         serviceScope.TimeLifeController.Initialize();
+        serviceScope.ViberService = appContext.gameObject.AddComponent<Modules.App.Services.Viber.ViberService>();
         commandsScope.Initialize();
 
         _appInject.RateUsCheckedSignal.AddListener(isNeed => _rateUsChecked = isNeed);

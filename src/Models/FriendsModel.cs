@@ -59,7 +59,7 @@ namespace Modules.App.Models
 
         public bool HasFriend(string id)
         {
-            return _friends.ContainsKey(id);
+            return id != null && _friends.ContainsKey(id);
         }
 
         /// <summary>

@@ -82,6 +82,8 @@ public static class Scenes
         skeleton.state.SkeletonData.Animations.Add(Boosted(CatCharacterAnimations.Boer, CatCharacterEvents.BoerAction));
         skeleton.state.SkeletonData.Animations.Add(Boosted(CatCharacterAnimations.Pick, CatCharacterEvents.PickAction));
         skeleton.state.SkeletonData.Animations.Add(Boosted(CatCharacterAnimations.TNT, CatCharacterEvents.TNTAction));
+        skeleton.loop = true;
+        skeleton.AnimationName = CatCharacterAnimations.Idle;
     }
 
     private static void BuildLobby()
@@ -106,6 +108,9 @@ public static class Scenes
                 Set(node, "_pathTextures", Sprites(2));
                 Set(node, "_starsActive", Objects(node.gameObject, 3));
                 Set(node, "_starsDisabled", Objects(node.gameObject, 3));
+                var path = Objects(node.gameObject, 2);
+                Set(node, "_pathGO", path);
+                Set(node, "_pathImage", System.Array.ConvertAll(path, piece => piece.AddComponent<SpriteRenderer>()));
                 Set(node, "_playerTransform", player.transform);
                 nodes[location * LevelsPerLocation + i] = node;
             }

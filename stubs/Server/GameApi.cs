@@ -9,6 +9,7 @@ using Newtonsoft.Json;
 internal class GameApi
 {
     private const int UnknownCommand = 100;
+    private const int ApiVersionIsNotCorrect = 102;
     private const int StaticVersionIsNotCorrect = 103;
     private const int AlreadyRegistered = 106;
     private const int CantFindUser = 201;
@@ -146,6 +147,10 @@ internal class GameApi
 
     private object Hi()
     {
+        if (Text("api_version") != GameServer.ApiVersion)
+        {
+            throw new ServerError(ApiVersionIsNotCorrect);
+        }
         if (Int("static_version") != (int)_store.Static["static_version"])
         {
             throw new ServerError(StaticVersionIsNotCorrect);

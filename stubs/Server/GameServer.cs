@@ -15,6 +15,16 @@ public static class GameServer
     /// </summary>
     private static readonly byte[] BlankImage = Convert.FromBase64String("R0lGODlhAQABAIAAAAAAAP///yH5BAEAAAAALAAAAAABAAEAAAIBRAA7");
 
+    /// <summary>
+    /// The API version the server speaks; a greeting from a client of another version is refused.
+    /// </summary>
+    public static string ApiVersion = "1";
+
+    /// <summary>
+    /// While set, every request gets HTTP 503, as when the server cannot be reached.
+    /// </summary>
+    public static bool IsDown;
+
     private static HttpListener _listener;
     private static ServerStore _store;
     private static GameApi _game;
@@ -38,6 +48,15 @@ public static class GameServer
         new Thread(Serve) { IsBackground = true }.Start();
     }
 
+    /// <summary>
+    /// Lists a device in the server's admin_devices, or takes it off, as the server's operators do for a tester's
+    /// device; the server must be started.
+    /// </summary>
+    public static void SetAdminDevice(string hwid, bool isAdmin)
+    {
+        _store.SetAdminDevice(hwid, isAdmin);
+    }
+
     private static void Serve()
     {
         while (true)
@@ -58,6 +77,11 @@ public static class GameServer
 
     private static void Answer(HttpListenerContext context)
     {
+        if (IsDown)
+        {
+            context.Response.StatusCode = 503;
+            return;
+        }
         var path = context.Request.Url.AbsolutePath;
         string body;
         using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))

@@ -192,6 +192,19 @@ internal class ServerStore
         return Math.Min(won + 1, StaticList("locations").Sum(l => l["levels"].Count()));
     }
 
+    public void SetAdminDevice(string hwid, bool isAdmin)
+    {
+        var devices = (JArray)Static["admin_devices"];
+        foreach (var device in devices.Where(d => (string)d == hwid).ToList())
+        {
+            device.Remove();
+        }
+        if (isAdmin)
+        {
+            devices.Add(hwid);
+        }
+    }
+
     public object GameState(ServerUser user)
     {
         return new

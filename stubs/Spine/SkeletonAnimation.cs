@@ -1,6 +1,7 @@
 // Stands in for Spine's Spine.Unity.SkeletonAnimation (the Spine runtime is not here): the component that plays a
 // skeleton's animations. While enabled it advances its AnimationState once a frame, on UnityEngine.Engine.FrameUpdated,
-// by Time.deltaTime. Nothing is drawn.
+// by Time.deltaTime. Setting AnimationName starts that animation on track 0, as the starting animation a scene sets.
+// Nothing is drawn.
 using UnityEngine;
 
 namespace Spine.Unity
@@ -8,6 +9,13 @@ namespace Spine.Unity
     public class SkeletonAnimation : MonoBehaviour
     {
         public AnimationState state = new AnimationState();
+
+        public bool loop;
+
+        public string AnimationName
+        {
+            set { state.SetAnimation(0, value, loop); }
+        }
 
         private void OnEnable()
         {

@@ -65,6 +65,7 @@ namespace Modules.App.Controller.Commands
                 _appInject.PlayerModel.CurrentPlayer = ToPlayer(sqlPlayer);
                 LoadPowerUps(sqlPlayer.powerUps);
             }
+            _appInject.ViberService.AccessToken = _currentPlayer.Token;
 
             _appInject.LevelModel.SetActiveLevel(_currentPlayer.LastUnlockedLevel);
             DispatchResourcesChanged();

@@ -550,6 +550,10 @@ namespace Modules.App.Controller.States
                     if (_appInject.TutorialModel.IsNeedTutorial &&
                         !_appInject.TutorialCommands.IsTutorialCompleteByCategory(TutorialCategoryType.Hard))
                     {
+                        // The reserved life is spent before the record, whose answer carries the
+                        // server's lives, as on the other losses.
+                        _appInject.ClientService.TakeLife(false);
+                        _appInject.ClientService.RemoveLife();
                         _appInject.LevelsCommands.LoseLevel(level);
                         StartCoroutine(ShowLevelTargetPopupWithDelay());
                     }

@@ -14,6 +14,7 @@ namespace Modules.App.Services.Error
         /// The request did not reach the server or got no valid answer (set by the client).
         /// </summary>
         private const int ServerNoConnection = 1;
+        private const int ServerApiVersionIsNotCorrect = 102;
         private const int ServerStaticVersionIsNotCorrect = 103;
         private const int ServerCantFindUserWithSuchId = 201;
 
@@ -23,6 +24,9 @@ namespace Modules.App.Services.Error
             {
                 case ServerNoConnection:
                     return AppErrorStatus.NetworkNoConnection;
+
+                case ServerApiVersionIsNotCorrect:
+                    return AppErrorStatus.ServerApiVersionIsNotCorrect;
 
                 case ServerStaticVersionIsNotCorrect:
                     return AppErrorStatus.ServerStaticVersionIsNotCorrect;
