@@ -109,7 +109,16 @@ public static class PlayerHost
                 ? Enum.Parse(parameterType, values[i], true)
                 : Convert.ChangeType(values[i], parameterType, System.Globalization.CultureInfo.InvariantCulture);
         }
-        method.Invoke(found[index], converted);
+        try
+        {
+            method.Invoke(found[index], converted);
+        }
+        catch (TargetInvocationException exception)
+        {
+            // As Unity's event system does, what the click throws is logged and the app goes on.
+            Debug.LogException(exception.InnerException);
+            return "tap threw " + exception.InnerException.GetType().Name + "\n";
+        }
         return string.Empty;
     }
 

@@ -218,7 +218,10 @@ internal class GameApi
 
     private object RequestLog()
     {
-        _store.Logs.Add(new LogRow { id = _store.NextRowId(), hwid = Text("hwid"), log_text = Text("log_text"), request_timestamp = ServerStore.Now });
+        lock (_store.Logs)
+        {
+            _store.Logs.Add(new LogRow { id = _store.NextRowId(), hwid = Text("hwid"), log_text = Text("log_text"), request_timestamp = ServerStore.Now });
+        }
         return new { };
     }
 

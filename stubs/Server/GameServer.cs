@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Text;
 using System.Threading;
@@ -55,6 +56,17 @@ public static class GameServer
     public static void SetAdminDevice(string hwid, bool isAdmin)
     {
         _store.SetAdminDevice(hwid, isAdmin);
+    }
+
+    /// <summary>
+    /// The log_text of each request_log received so far, in order.
+    /// </summary>
+    public static string[] LogTexts()
+    {
+        lock (_store.Logs)
+        {
+            return _store.Logs.Select(log => log.log_text).ToArray();
+        }
     }
 
     private static void Serve()

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Application and its enums (NetworkReachability, RuntimePlatform,
-// SystemLanguage): the app's data folder, links, quitting, reachability and language.
+// SystemLanguage): the app's data folder, links, quitting, reachability, language and the log callback.
 using System;
 using System.Globalization;
 using System.IO;
@@ -80,6 +80,41 @@ namespace UnityEngine
                 }
                 return SystemLanguage.Unknown;
             }
+        }
+
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        /// <summary>
+        /// Raised for each exception logged through Debug.LogException, as Unity does for an exception nothing caught.
+        /// </summary>
+        public static event LogCallback logMessageReceived;
+
+        /// <summary>
+        /// Hands a logged line to the handlers; as in Unity, what a handler throws is written out, not logged again.
+        /// </summary>
+        internal static void RaiseLogMessage(string condition, string stackTrace, LogType type)
+        {
+            if (logMessageReceived == null)
+            {
+                return;
+            }
+            foreach (LogCallback handler in logMessageReceived.GetInvocationList())
+            {
+                try
+                {
+                    handler(condition, stackTrace, type);
+                }
+                catch (Exception exception)
+                {
+                    Console.WriteLine("Exception in a log handler: " + exception);
+                }
+            }
+        }
+
+        internal static void Forget()
+        {
+            IsQuitRequested = false;
+            logMessageReceived = null;
         }
 
         public static void OpenURL(string url)

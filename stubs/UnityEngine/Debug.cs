@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Debug and UnityEngine.LogType: log lines go to the console.
+// Stand-in for UnityEngine.Debug and UnityEngine.LogType: log lines go to the console; a logged
+// exception also goes to Application.logMessageReceived.
 using System;
 
 namespace UnityEngine
@@ -23,6 +24,7 @@ namespace UnityEngine
         public static void LogException(Exception exception)
         {
             Console.WriteLine("Exception: " + exception);
+            Application.RaiseLogMessage(exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? string.Empty, LogType.Exception);
         }
     }
 

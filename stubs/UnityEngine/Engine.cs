@@ -83,7 +83,7 @@ namespace UnityEngine
             SceneManager.Forget();
             Resources.Forget();
             Input.Reset();
-            Application.IsQuitRequested = false;
+            Application.Forget();
             _clock = Stopwatch.StartNew();
             _frameTime = 0f;
             _deltaTime = 0f;

@@ -791,7 +791,7 @@ namespace Modules.App.Controller.States
             var tintColor = _appInject.ColorProvider.Get(environment.CatTintColor);
             var rimColor = _appInject.ColorProvider.Get(environment.CatRimColor);
             _characterController.LockInput(false);
-            _characterController.ChangeState(CatCharacterState.Idle);
+            _characterController.ChangeState(CatCharacterState.Idle, true);
             _characterController.SetColors(tintColor, rimColor);
         }
 

@@ -1,11 +1,11 @@
-using System;
 using Modules.App.Services.Base;
+using UnityEngine;
 
 namespace Modules.App.Services.CrashHandler
 {
     /// <summary>
-    /// Sends the exceptions nothing caught to the server's fail log, between Initialize and
-    /// Release.
+    /// Sends the exceptions nothing caught (the engine logs them) to the server's fail log, between
+    /// Initialize and Release.
     /// </summary>
     public class CrashHandlerService : MonoServiceBase
     {
@@ -23,12 +23,12 @@ namespace Modules.App.Services.CrashHandler
         {
             base.Initialize();
 
-            AppDomain.CurrentDomain.UnhandledException += AppDomain_UnhandledException;
+            Application.logMessageReceived += Application_LogMessageReceived;
         }
 
         public override void Release()
         {
-            AppDomain.CurrentDomain.UnhandledException -= AppDomain_UnhandledException;
+            Application.logMessageReceived -= Application_LogMessageReceived;
 
             base.Release();
         }
@@ -41,14 +41,20 @@ namespace Modules.App.Services.CrashHandler
         #region Private Methods
 
         /// <summary>
-        /// The class and method are those that threw.
+        /// The class and method are those that threw: the top frame of the stack trace,
+        /// "Namespace.Class.Method (...) ...".
         /// </summary>
-        private void AppDomain_UnhandledException(object sender, UnhandledExceptionEventArgs args)
+        private void Application_LogMessageReceived(string condition, string stackTrace, LogType type)
         {
-            Exception exception = (Exception)args.ExceptionObject;
-            _appInject.LogCommands.RemoteFailLog(exception.ToString(),
-                exception.TargetSite.DeclaringType.Name,
-                exception.TargetSite.Name);
+            if (type != LogType.Exception)
+            {
+                return;
+            }
+            string frame = stackTrace.Trim().Split('\n')[0].Trim();
+            frame = frame.StartsWith("at ") ? frame.Substring(3) : frame;
+            string[] names = frame.Split('(')[0].Trim().Split('.');
+            string logClass = names.Length > 1 ? names[names.Length - 2] : string.Empty;
+            _appInject.LogCommands.RemoteFailLog(condition + "\n" + stackTrace, logClass, names[names.Length - 1]);
         }
         
         #endregion

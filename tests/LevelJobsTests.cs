@@ -1,0 +1,164 @@
+using System;
+using System.IO;
+using System.Net.Http;
+using System.Text;
+using Modules.App.Data.Powerups;
+using Modules.App.Data.Resources;
+using Modules.App.Services.State.Types;
+using Modules.App.View.UI.Popups;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Playing a level on the real game run by the player stand-in: the first level's tutorial, its
+/// win, loss, out-of-moves offer, retry and quit, a booster's use and a beaten friend's new record.
+/// </summary>
+public class LevelJobsTests : GameTest
+{
+    private LevelTargetPopup Result
+    {
+        get { return App.UIService.LevelTargetPopup; }
+    }
+
+    private int Lives
+    {
+        get { return App.PlayerModel.CurrentPlayer.Lifes; }
+    }
+
+    /// <summary>
+    /// A new guest in level 1, its tutorial ended by Next and the move it asks for.
+    /// </summary>
+    private void StartAfterTutorial(int points)
+    {
+        StartAsNewGuest();
+        WaitFor(() => App.UIService.TutorialPopup.IsVisible(), 5);
+        Run("tap TutorialPopup OnNextButtonClicked");
+        Run("move " + points);
+        Assert.False(App.UIService.TutorialPopup.IsVisible());
+        Assert.True(App.TutorialCommands.HasTutorialCompleted(1));
+    }
+
+    private void MoveTimes(int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            Run("move 0");
+        }
+    }
+
+    private void WaitForResult(LevelTargetPopupType type)
+    {
+        WaitFor(() => Result.IsVisible(), 5);
+        Assert.Equal(type, Result.LevelTargetPopupType);
+    }
+
+    [Fact]
+    public void OutOfMovesComesOnlyAfterTheHardTutorialsAndSellsMoves()
+    {
+        StartAfterTutorial(0);
+        MoveTimes(4);
+        WaitForResult(LevelTargetPopupType.AfterLevelLose);
+        Assert.Equal(4, Lives);
+
+        App.TutorialCommands.SetTutorialCompleted(2);
+        Run("tap LevelTargetPopup OnRetryButtonClicked");
+        WaitFor(() => !Result.IsVisible());
+        MoveTimes(5);
+        Assert.True(App.UIService.OutOfMovesPopup.IsVisible());
+
+        Run("tap OutOfMovesPopup OnBuyButtonClicked");
+        WaitFor(() => !App.UIService.OutOfMovesPopup.IsVisible());
+        Assert.Equal(410, App.PlayerModel.CurrentPlayer.Coins);
+        MoveTimes(5);
+        Assert.True(App.UIService.OutOfMovesPopup.IsVisible());
+
+        Run("tap OutOfMovesPopup OnCloseButtonClicked");
+        WaitForResult(LevelTargetPopupType.AfterLevelLose);
+        Assert.Equal(3, Lives);
+    }
+
+    [Fact]
+    public void QuittingAfterAMoveLosesALifeAndBeforeOneGoesToTheMap()
+    {
+        StartAfterTutorial(0);
+
+        Run("tap SettingsPanel OnCloseButtonClicked");
+        Assert.True(App.UIService.QuitLevelPopup.IsVisible());
+        Run("tap QuitLevelPopup OnQuitLevelButtonClicked");
+        WaitForResult(LevelTargetPopupType.AfterLevelLose);
+        Assert.Equal(4, Lives);
+
+        Run("tap LevelTargetPopup OnRetryButtonClicked");
+        WaitFor(() => !Result.IsVisible());
+        Run("tap SettingsPanel OnCloseButtonClicked");
+        Run("tap QuitLevelPopup OnQuitLevelButtonClicked");
+        WaitFor(() => IsIn(StateType.Lobby), 30);
+        Assert.Equal(4, Lives);
+    }
+
+    /// <summary>
+    /// The won level goes through the map to the next one, where a booster the server refuses is
+    /// switched off and a bought one is used after the cat's animation.
+    /// </summary>
+    [Fact]
+    public void WonLevelLeadsToTheNextWhereBoostersNeedTheServer()
+    {
+        StartAfterTutorial(100);
+        WaitForResult(LevelTargetPopupType.AfterLevelWin);
+        Assert.Equal(2, App.PlayerModel.CurrentPlayer.LastUnlockedLevel);
+        Assert.Equal(5, Lives);
+        Run("tap LevelTargetPopup OnNextButtonClicked");
+        WaitFor(() => IsIn(StateType.Lobby), 30);
+        WaitFor(() => Result.IsVisible());
+        Run("tap LevelTargetPopup OnNextButtonClicked");
+        WaitFor(() => IsIn(StateType.InGame), 30);
+        WaitFor(() => App.UIService.TutorialPopup.IsVisible(), 5);
+        Run("move 0");
+
+        Run("power POWER_UP_LINE");
+        Engine.RunFor(1f);
+        var purchase = App.StoreModel.GetPurchaseByType(VirtualResourceType.PowerupRemoveLine);
+        App.StoreModel.CurrentPurchase = purchase;
+        App.StoreService.PurchaseItem(purchase);
+        WaitFor(() => App.PowerupsCommands.GetAmountPowerUp(PowerUpType.RemoveLine) == 3);
+        Run("power POWER_UP_LINE");
+        WaitFor(() => App.PowerupsCommands.GetAmountPowerUp(PowerUpType.RemoveLine) == 2);
+        Engine.RunFor(2f);
+        Run("move 200");
+        WaitForResult(LevelTargetPopupType.AfterLevelWin);
+    }
+
+    /// <summary>
+    /// A friend with 50 points on level 1 is beaten by the player's 100: the new record popup
+    /// comes first, and Share leads on to the result.
+    /// </summary>
+    [Fact]
+    public void BeatingAFriendShowsTheNewRecordBeforeTheResult()
+    {
+        StartGame();
+        var settings = JObject.Parse(File.ReadAllText(Path.Combine(Resources.RootPath, "BuildEnvironment.json")));
+        var server = new Uri((string)settings["_serverConfiguration"]["RequestURL"]).GetLeftPart(UriPartial.Authority);
+        var http = new HttpClient();
+        string Post(string path, HttpContent content) => http.PostAsync(server + path, content).Result.Content.ReadAsStringAsync().Result;
+        string Api(string form) => Post("/api", new StringContent(form, Encoding.UTF8, "application/x-www-form-urlencoded"));
+        var viberId = (string)JObject.Parse(Post("/viber/get_user_profile", new StringContent("{\"token\":\"" + Guid.NewGuid().ToString("N") + "\"}")))["Id"];
+        var userId = (int)JObject.Parse(Api("cmd_id=register_viber&user_id=0&hwid=friend&viber_id=" + viberId))["user_id"];
+        Api("cmd_id=login_viber&viber_id=" + viberId + "&user_id=" + userId);
+        Api("cmd_id=level_record&level_id=1&stars=1&score=50&moves=0&completion_state=1&user_id=" + userId);
+
+        Run("tap MenuWindow OnConnectToViberButtonClicked");
+        Run("send ViberService EventScheme viber://connect?auth-result=0&token=" + Guid.NewGuid().ToString("N"));
+        WaitFor(() => IsIn(StateType.InGame), 30);
+        WaitFor(() => App.UIService.TutorialPopup.IsVisible(), 5);
+        Run("tap TutorialPopup OnNextButtonClicked");
+        Run("move 100");
+        WaitFor(() => App.UIService.NewRecordPopup.IsVisible(), 5);
+        Assert.False(Result.IsVisible());
+
+        Run("tap NewRecordPopup OnShareButtonClicked");
+        Assert.False(App.UIService.NewRecordPopup.IsVisible());
+        Assert.Equal(LevelTargetPopupType.AfterLevelWin, Result.LevelTargetPopupType);
+        Assert.True(Result.IsVisible());
+    }
+}
