@@ -82,7 +82,8 @@ internal class ServerStore
         user.lives = Constant("REGISTER_LIVES_COUNT");
         user.lives_timestamp = Now;
         user.social_exp = 0;
-        SetSocialLevel(user);
+        user.social_level = 1;
+        SetSocialSublevel(user);
         user.rate_accept = Constant("RATE_NO_DECISION");
         user.Levels.Clear();
         user.Tutorials.Clear();
@@ -132,15 +133,17 @@ internal class ServerStore
     }
 
     /// <summary>
-    /// Adds social points; each social step reached on the way gives its social rewards, pending until claimed.
+    /// Adds social points, counted within the social level as the client counts them: the level's last step moves the
+    /// user to the next level with the points beyond it. Each step reached gives its social rewards, pending until
+    /// claimed.
     /// </summary>
     public List<SocialRewardRow> AddSocialExp(ServerUser user, int exp)
     {
         var before = user.social_exp;
         user.social_exp += exp;
-        SetSocialLevel(user);
+        var steps = StaticList("social_exp").Where(s => (int)s["level"] == user.social_level).ToList();
         var rewards = new List<SocialRewardRow>();
-        foreach (var step in StaticList("social_exp").Where(s => (int)s["exp"] > before && (int)s["exp"] <= user.social_exp))
+        foreach (var step in steps.Where(s => (int)s["exp"] > before && (int)s["exp"] <= user.social_exp))
         {
             foreach (var reward in StaticList("social_rewards").Where(r => (int)r["social_exp_id"] == (int)step["id"]))
             {
@@ -160,14 +163,20 @@ internal class ServerStore
                 rewards.Add(row);
             }
         }
+        if (steps.Count > 0 && (int)steps[steps.Count - 1]["exp"] <= user.social_exp)
+        {
+            user.social_exp -= (int)steps[steps.Count - 1]["exp"];
+            user.social_level++;
+        }
+        SetSocialSublevel(user);
         return rewards;
     }
 
-    private void SetSocialLevel(ServerUser user)
+    private void SetSocialSublevel(ServerUser user)
     {
-        var step = StaticList("social_exp").Where(s => (int)s["exp"] <= user.social_exp).OrderBy(s => (int)s["exp"]).LastOrDefault();
-        user.social_level = step == null ? 0 : (int)step["level"];
-        user.social_sublevel = step == null ? 0 : (int)step["sublevel"];
+        var step = StaticList("social_exp").Where(s => (int)s["level"] == user.social_level && (int)s["exp"] <= user.social_exp)
+            .OrderBy(s => (int)s["exp"]).LastOrDefault();
+        user.social_sublevel = step == null ? 1 : (int)step["sublevel"];
     }
 
     /// <summary>

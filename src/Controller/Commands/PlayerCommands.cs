@@ -371,7 +371,8 @@ namespace Modules.App.Controller.Commands
 
         /// <summary>
         /// The server anchors the next life at livesTimestamp, so the lives are full once that life
-        /// and every one above it are back. The lives due since then are given back at once.
+        /// and every one above it are back. The lives due since then are given back at once, and
+        /// the life timer runs while lives are missing.
         /// </summary>
         private void SetLifes(long timestamp, int lifes, long livesTimestamp)
         {
@@ -386,6 +387,10 @@ namespace Modules.App.Controller.Commands
             player.TimeToFullLifes = currentTime + (timeToFullLifesServer - serverTime);
 
             timeLifeController.UpdateTimeProgressAndLifes(timestamp);
+            if (player.Lifes < Player.DefaultAmountLifes)
+            {
+                _appInject.ClientService.StartTimerOfLife(timestamp);
+            }
         }
 
         /// <summary>

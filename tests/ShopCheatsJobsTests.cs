@@ -1,0 +1,205 @@
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using com.adjust.sdk;
+using DeltaDNA;
+using Modules.App.Data.Powerups;
+using Modules.App.Data.Resources;
+using Modules.App.Services.State.Types;
+using Modules.App.View.UI.Base;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The shop, lives and booster purchases, the view-only popups, the testers' cheats panel, the
+/// offline buffer and the fail log with analytics, on the real game run by the player stand-in.
+/// </summary>
+public class ShopCheatsJobsTests : GameTest
+{
+    private static int Coins => App.PlayerModel.CurrentPlayer.Coins;
+
+    private static int Lives => App.PlayerModel.CurrentPlayer.Lifes;
+
+    /// <summary>
+    /// Plays level 1 (its tutorial first) with the points given for each of its 5 moves.
+    /// </summary>
+    private static void PlayLevel1(int points)
+    {
+        WaitFor(() => App.UIService.TutorialPopup.IsVisible());
+        Run("tap TutorialPopup OnNextButtonClicked");
+        for (int i = 0; i < 5 && !App.UIService.LevelTargetPopup.IsVisible(); i++)
+        {
+            Run("move " + points);
+            Engine.RunFor(0.5f);
+        }
+        WaitFor(() => App.UIService.LevelTargetPopup.IsVisible());
+    }
+
+    /// <summary>
+    /// A new guest on a device the server lists as an admin's: a tester.
+    /// </summary>
+    private void StartAsTester()
+    {
+        StartGame();
+        GameServer.SetAdminDevice(SystemInfo.deviceUniqueIdentifier, true);
+        try
+        {
+            Run("tap MenuWindow OnConnectAsGuestButtonClicked");
+            WaitFor(() => MNPopup.Pending != null);
+            Run("dialog yes");
+            WaitFor(() => MNPopup.Pending != null);
+            Run("dialog yes");
+            WaitFor(() => IsIn(StateType.InGame), 30);
+        }
+        finally
+        {
+            GameServer.SetAdminDevice(SystemInfo.deviceUniqueIdentifier, false);
+        }
+    }
+
+    [Fact]
+    public void CoinPurchaseIsLeftUnpaidAndAnApprovedReceiptIsRefused()
+    {
+        IAPManager.StoreCatalogue.Clear();
+        IAPManager.StoreCatalogue.Add(new IAPProduct { productId = "coins_1", formattedPrice = "$0.99", price = "$0.99", currencyCode = "USD" });
+        StartAsNewGuest();
+        Assert.False(App.UIService.CheatsPanel.IsVisible());
+        UIViewBase shop = App.UIService.ShowShopPopup();
+
+        Run("tap ShopPanelItem OnBuyButtonClicked");
+        Engine.RunFor(2f);
+        Assert.True(shop.IsVisible());
+        Assert.False(App.UIService.PurchaseFailedPopup.IsVisible());
+
+        IAPManager.ApproveNextPurchase();
+        Run("tap ShopPanelItem OnBuyButtonClicked");
+        WaitFor(() => App.UIService.PurchaseFailedPopup.IsVisible());
+        Assert.False(shop.IsVisible());
+        Assert.Equal(500, Coins);
+    }
+
+    [Fact]
+    public void LostLifeIsRefilledForCoinsAndAFreeLifeIsNotOffered()
+    {
+        StartAsNewGuest();
+        PlayLevel1(10);
+        Assert.True(Lives < 5);
+        UIViewBase getLives = App.UIService.ShowGetLivesPopup();
+
+        Run("tap GetLivesPopup OnGetFreeButtonClicked");
+        Assert.True(getLives.IsVisible());
+        Run("tap GetLivesPopup OnRefillOnButtonClicked");
+        WaitFor(() => App.UIService.PurchaseSuccessPopup.IsVisible());
+        Assert.Equal(5, Lives);
+        Assert.Equal(400, Coins);
+    }
+
+    [Fact]
+    public void BoosterOfferIsBoughtWithCoins()
+    {
+        StartAsNewGuest();
+        App.StoreModel.CurrentPurchase = App.StoreModel.GetPurchaseByType(VirtualResourceType.PowerupRemoveOne);
+        App.UIService.ShowPowerupPurchasePopup();
+
+        Run("tap PowerupPurchasePopup OnPurchaseButtonClicked");
+        WaitFor(() => App.UIService.PurchaseSuccessPopup.IsVisible());
+        Assert.Equal(400, Coins);
+        Assert.Equal(3, App.PowerupsCommands.GetAmountPowerUp(PowerUpType.RemoveOne));
+    }
+
+    [Fact]
+    public void ViewOnlyPopupsGiveNothingAndClose()
+    {
+        StartAsNewGuest();
+        var popups = new (UIViewBase popup, string give, string close)[]
+        {
+            (App.UIService.DailyBonusPopup, "TodayPrizeInfoPanel OnClaimPrizeButtonClicked", "DailyBonusPopup OnCloseButtonClicked"),
+            (App.UIService.ContentLockerPopup, "ContentLockerPopup OnUnlockButtonClicked", "ContentLockerPopup OnContinueButtonClicked"),
+            (App.UIService.ShowVideoAdvertisementNoOffersPopup(), "VideoAdvertisementNoOffersPopup OnOkButtonClicked", "VideoAdvertisementNoOffersPopup OnCloseButtonClicked")
+        };
+        foreach (var (popup, give, close) in popups)
+        {
+            App.UIService.Show(popup);
+            Run("tap " + give);
+            Assert.True(popup.IsVisible());
+            Assert.Equal(500, Coins);
+            Run("tap " + close);
+            Assert.False(popup.IsVisible());
+        }
+    }
+
+    [Fact]
+    public void TesterCheatsSetResourcesAndLevelsOnTheServer()
+    {
+        StartAsTester();
+        Assert.True(App.UIService.CheatsPanel.IsVisible());
+
+        Run("tap CheatsPanel OnAdd100CoinsButtonClicked");
+        Run("tap CheatsPanel OnRemoveLifeButtonClicked");
+        WaitFor(() => PlayerHost.Screen().Contains("_lifesCountText=\"4\", _coinsCountText=\"600\""));
+        Run("tap CheatsPanel OnUnlockAllLevelsButtonClicked");
+        WaitFor(() => App.PlayerModel.CurrentPlayer.LastUnlockedLevel == 120);
+
+        Run("tap CheatsPanel OnResetAllCoinsButtonClicked");
+        WaitFor(() => Coins == 0);
+        App.UIService.ShowGetLivesPopup();
+        Run("tap GetLivesPopup OnRefillOnButtonClicked");
+        WaitFor(() => App.UIService.ShopPopup.IsVisible());
+
+        Run("tap CheatsPanel OnResetProgressButtonClicked");
+        WaitFor(() => Coins == 500 && Lives == 5 && App.PlayerModel.CurrentPlayer.LastUnlockedLevel == 1);
+    }
+
+    [Fact]
+    public void CheatTogglesAllowedBoostersAndItsCrashReachesTheFailLog()
+    {
+        StartAsTester();
+
+        Assert.False(App.PowerupsCommands.IsAllowedPowerUp(PowerUpType.RemoveOne));
+        Run("tap CheatsPanel OnChangeAllowedPowerUpRemoveOneButtonClicked");
+        Run("tap CheatsPanel OnAdd3PowerUpsButtonClicked");
+        WaitFor(() => App.PowerupsCommands.GetAmountPowerUp(PowerUpType.RemoveOne) == 3);
+        Assert.Equal(0, App.PowerupsCommands.GetAmountPowerUp(PowerUpType.SwapTwo));
+
+        Assert.Equal("tap threw NullReferenceException\n", PlayerHost.Execute("tap CheatsPanel OnThrowNullReferenceExceptionButtonClicked"));
+        WaitFor(() => GameServer.LogTexts().Any(log => log.Contains("CheatsCommands : ThrowNullReferenceException")));
+    }
+
+    [Fact]
+    public void LevelWonOfflineReachesTheServerOnceBackAndIsTracked()
+    {
+        int events = DDNA.Instance.Events.Count, adjustEvents = Adjust.TrackedEvents.Count;
+        StartAsNewGuest();
+        GameServer.IsDown = true;
+        try
+        {
+            WaitFor(() => !App.ConnectionModel.IsConnected, 15);
+            PlayLevel1(300);
+        }
+        finally
+        {
+            GameServer.IsDown = false;
+        }
+
+        WaitFor(() => ServerLevel1Won(), 15);
+        var names = DDNA.Instance.Events.Skip(events).Select(e => e.Name).ToList();
+        Assert.Contains("missionStarted", names);
+        Assert.Contains("missionCompleted", names);
+        Assert.Contains(Adjust.TrackedEvents.Skip(adjustEvents), e => e.EventToken == "GuestLogin");
+    }
+
+    /// <summary>
+    /// Asks the server, as a login does, for the player's levels.
+    /// </summary>
+    private static bool ServerLevel1Won()
+    {
+        using (var client = new HttpClient())
+        {
+            var form = new StringContent("cmd_id=login&user_id=" + App.ServerCommands.GetUserId(), Encoding.UTF8, "application/x-www-form-urlencoded");
+            var answer = client.PostAsync(App.AppModel.Settings.BuildEnvironment.ServerConfiguration.RequestURL, form).Result;
+            var levels = JObject.Parse(answer.Content.ReadAsStringAsync().Result)["gamestate"]["user_level"];
+            return levels.Any(level => (int)level["level_id"] == 1 && (int)level["stars"] == 3);
+        }
+    }
+}
