@@ -26,7 +26,14 @@ public static class PlayerHost
         // The server stand-in listens where the game's settings send its requests.
         var settings = JObject.Parse(File.ReadAllText(Path.Combine(Resources.RootPath, "BuildEnvironment.json")));
         var server = new Uri((string)settings["_serverConfiguration"]["RequestURL"]).GetLeftPart(UriPartial.Authority) + "/";
-        GameServer.Start(server, Path.Combine(Resources.RootPath, "static_data.json"));
+        var staticData = Path.Combine(Resources.RootPath, "static_data.json");
+        GameServer.Start(server, staticData);
+        // The device's store sells the game's in-app products (the store's own prices are not here).
+        IAPManager.StoreCatalogue.Clear();
+        foreach (var inapp in JObject.Parse(File.ReadAllText(staticData))["inapps"])
+        {
+            IAPManager.StoreCatalogue.Add(new IAPProduct { productId = (string)inapp["package_id"], formattedPrice = "$0.99", price = "0.99", currencyCode = "USD" });
+        }
         Scenes.Register();
         SceneManager.LoadScene("Preloader");
     }
