@@ -61,8 +61,6 @@ public class ShopCheatsJobsTests : GameTest
     [Fact]
     public void CoinPurchaseIsLeftUnpaidAndAnApprovedReceiptIsRefused()
     {
-        IAPManager.StoreCatalogue.Clear();
-        IAPManager.StoreCatalogue.Add(new IAPProduct { productId = "coins_1", formattedPrice = "$0.99", price = "$0.99", currencyCode = "USD" });
         StartAsNewGuest();
         Assert.False(App.UIService.CheatsPanel.IsVisible());
         UIViewBase shop = App.UIService.ShowShopPopup();
