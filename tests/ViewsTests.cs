@@ -59,10 +59,9 @@ public class ViewsTests
     }
 
     [Fact]
-    public void AModalPopupStacksOverTheCurrentOne()
+    public void APopupStacksOverTheCurrentOneAndUncoversItWhenHidden()
     {
         _uiManager.Show(_uiManager.InboxMessagesPopup);
-        _uiManager.InformationPopup.IsModalPopup = true;
 
         _uiManager.Show(_uiManager.InformationPopup);
 

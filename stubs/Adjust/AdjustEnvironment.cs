@@ -3,7 +3,5 @@ namespace com.adjust.sdk
 {
     public enum AdjustEnvironment
     {
-        Sandbox,
-        Production
     }
 }

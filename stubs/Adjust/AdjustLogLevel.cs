@@ -3,12 +3,6 @@ namespace com.adjust.sdk
 {
     public enum AdjustLogLevel
     {
-        Verbose = 1,
-        Debug,
-        Info,
-        Warn,
-        Error,
-        Assert,
-        Suppress
+        Info
     }
 }

@@ -5,8 +5,6 @@ namespace DG.Tweening
     public enum PathMode
     {
         Ignore,
-        Full3D,
-        TopDown2D,
-        Sidescroller2D
+        Full3D
     }
 }

@@ -4,9 +4,6 @@ namespace DeltaDNA.Logger
 {
     public enum Level
     {
-        DEBUG,
-        INFO,
-        WARNING,
-        ERROR
+        WARNING
     }
 }

@@ -29,14 +29,6 @@ namespace HTTP
             this.uri = new Uri(uri);
         }
 
-        public bool isDone
-        {
-            get
-            {
-                return _isDone;
-            }
-        }
-
         /// <summary>
         /// The request body as UTF-8 text.
         /// </summary>

@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.Application and its enums (NetworkReachability, RuntimePlatform,
-// SystemLanguage): the app's data folder, links, quitting, reachability, language and the log callback.
+// SystemLanguage): the app's data folder, links, quitting, reachability and the log callback.
 using System;
-using System.Globalization;
 using System.IO;
 using System.Net.NetworkInformation;
 
@@ -56,32 +55,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>
-        /// The language of the user's culture.
-        /// </summary>
-        public static SystemLanguage systemLanguage
-        {
-            get
-            {
-                var culture = CultureInfo.CurrentUICulture;
-                while (!culture.IsNeutralCulture && !Equals(culture, CultureInfo.InvariantCulture))
-                {
-                    culture = culture.Parent;
-                }
-                var englishName = culture.EnglishName.Split(' ', '(')[0];
-                if (englishName == "Serbian" || englishName == "Croatian" || englishName == "Bosnian")
-                {
-                    return SystemLanguage.SerboCroatian;
-                }
-                SystemLanguage language;
-                if (Enum.TryParse(englishName, out language) && language != SystemLanguage.SerboCroatian)
-                {
-                    return language;
-                }
-                return SystemLanguage.Unknown;
-            }
-        }
-
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
         /// <summary>
@@ -132,7 +105,6 @@ namespace UnityEngine
     public enum NetworkReachability
     {
         NotReachable = 0,
-        ReachableViaCarrierDataNetwork = 1,
         ReachableViaLocalAreaNetwork = 2
     }
 

@@ -45,11 +45,6 @@ namespace UnityEngine
         {
             return _gameObject.GetComponentsInChildren(typeof(T), includeInactive).ConvertAll(component => (T)(object)component).ToArray();
         }
-
-        public T GetComponentInChildren<T>()
-        {
-            return _gameObject.GetComponentInChildren<T>(false);
-        }
     }
 
     public class Behaviour : Component

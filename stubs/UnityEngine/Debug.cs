@@ -11,11 +11,6 @@ namespace UnityEngine
             Console.WriteLine(message);
         }
 
-        public static void LogWarning(object message)
-        {
-            Console.WriteLine("Warning: " + message);
-        }
-
         public static void LogError(object message)
         {
             Console.WriteLine("Error: " + message);
@@ -30,9 +25,6 @@ namespace UnityEngine
 
     public enum LogType
     {
-        Error = 0,
-        Assert = 1,
-        Warning = 2,
         Log = 3,
         Exception = 4
     }

@@ -19,10 +19,6 @@ namespace UnityEngine
         internal string _scene;
         internal bool _isAsset;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, false)
         {
         }
@@ -113,27 +109,10 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component GetComponent(Type type)
-        {
-            foreach (var component in _components)
-            {
-                if (!component._destroyed && type.IsInstanceOfType(component))
-                {
-                    return component;
-                }
-            }
-            return null;
-        }
-
         public T GetComponentInChildren<T>(bool includeInactive)
         {
             var found = GetComponentsInChildren(typeof(T), includeInactive);
             return found.Count > 0 ? (T)(object)found[0] : default(T);
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            return GetComponentInChildren<T>(false);
         }
 
         /// <summary>

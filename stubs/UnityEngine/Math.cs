@@ -44,11 +44,6 @@ namespace UnityEngine
             return new Vector2(v.x, v.y);
         }
 
-        public static implicit operator Vector3(Vector2 v)
-        {
-            return new Vector3(v.x, v.y, 0f);
-        }
-
         public override string ToString()
         {
             return "(" + x.ToString("F1") + ", " + y.ToString("F1") + ")";

@@ -334,44 +334,10 @@ namespace Common.Managers.UI
                 _forceToUpdatePopup
             };
 
-            _views = new UIViewBase[]
-            {
-                _menuWindow,
-                _loadingWindow,
-                _lobbyWindow,
-                _inGameWindow,
-                _levelTargetPopup,
-                _outOfMovesPopup,
-                _getLivesPopup,
-                _shopPopup,
-                _viberConnectPopup,
-                _quitLevelPopup,
-                _quitGamePopup,
-                _rateUsPopup,
-                _noInternetConnectionPopup,
-                _rewardPopup,
-                _inboxMessagesPopup,
-                _socialActivityPopup,
-                _inviteConfirmPopup,
-                _beatedFriendsPopup,
-                _newRecordPopup,
-                _dailyBonusPopup,
-                _powerupPurchasePopup,
-                _purchaseSuccessPopup,
-                _purchaseFailedPopup,
-                _tutorialPopup,
-                _videoAdvertisementNoOffersPopup,
-                _videoAdvertisementSuccessPopup,
-                _loadingPopup,
-                _contentLockerPopup,
-                _askFriendsPopup,
-                _informationPopup,
-                _forceToUpdatePopup,
-                _resourcesPanel,
-                _cheatsPanel,
-                _inGameMessageStrip,
-                _goalReinforcementStrip
-            };
+            var views = new List<UIViewBase>(_windows);
+            views.AddRange(_popups);
+            views.AddRange(new UIViewBase[] { _resourcesPanel, _cheatsPanel, _inGameMessageStrip, _goalReinforcementStrip });
+            _views = views.ToArray();
 
             // A popup hidden by a direct call on the view (not through Hide here) leaves the stack
             // as well; this handler is the first one of each popup's Hiding.

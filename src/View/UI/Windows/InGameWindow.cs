@@ -1,4 +1,3 @@
-using System;
 using Modules.App.Data.Powerups;
 using Modules.App.View.UI.Base;
 using Modules.App.View.UI.Panels;
@@ -12,12 +11,6 @@ namespace Modules.App.View.UI.Windows
     /// </summary>
     public class InGameWindow : UIViewBase
     {
-        #region EVENTS
-
-        public event Action ReestartClicked;
-
-        #endregion
-
         #region PRIVATE_VARS
 
         [SerializeField]
@@ -127,21 +120,11 @@ namespace Modules.App.View.UI.Windows
         #region BUTTONS_METHODS
 
         /// <summary>
-        /// Called once the game has restarted from the level target popup's retry.
+        /// Called once the game has restarted from the level target popup's retry; nothing in
+        /// the window changes with it.
         /// </summary>
         public void OnReestartClicked()
         {
-            OnReestartClick();
-        }
-
-        #endregion
-
-        #region EVENT_CALLBACKS
-
-        private void OnReestartClick()
-        {
-            if (ReestartClicked != null)
-                ReestartClicked();
         }
 
         #endregion

@@ -13,49 +13,24 @@ namespace Modules.App.View.UI.Panels.PopupsPanels.DailyBonus
         [SerializeField]
         private Text _dayNumberText;
 
-        private int _dayNumber;
-        private CalendarItemType _calendarItemType;
-        private RewardTypes _rewardType;
-
-        #endregion
-
-        #region GETTERS_SETTERS
-
-        public int DayNumber
-        {
-            get { return _dayNumber; }
-        }
-
-        public CalendarItemType CalendarItemType
-        {
-            get { return _calendarItemType; }
-        }
-
-        public RewardTypes RewardType
-        {
-            get { return _rewardType; }
-        }
-
         #endregion
 
         #region PUBLIC_METHODS
 
         public void Setup(int dayNumber, CalendarItemType calendarItemType, RewardTypes rewardType)
         {
-            _dayNumber = dayNumber;
             _dayNumberText.text = dayNumber.ToString();
-            SetType(calendarItemType);
-            SetRewardType(rewardType);
         }
 
+        /// <summary>
+        /// The day's type and reward pick its art, which the port does not draw.
+        /// </summary>
         public void SetType(CalendarItemType calendarItemType)
         {
-            _calendarItemType = calendarItemType;
         }
 
         public void SetRewardType(RewardTypes rewardType)
         {
-            _rewardType = rewardType;
         }
 
         #endregion

@@ -28,31 +28,21 @@ namespace Modules.App.View.UI.Panels.PopupsPanels.DailyBonus
         [SerializeField]
         private Button _claimPrizeButton;
 
-        private RewardTypes _rewardType;
-
-        #endregion
-
-        #region GETTERS_SETTERS
-
-        public RewardTypes RewardType
-        {
-            get { return _rewardType; }
-        }
-
         #endregion
 
         #region PUBLIC_METHODS
 
         public void Setup(RewardTypes rewardType, int amount, string name)
         {
-            SetRewardIcon(rewardType);
             SetRewaradItemAmount(amount);
             SetRewaradItemName(name);
         }
 
+        /// <summary>
+        /// The icon is art, which the port does not draw.
+        /// </summary>
         public void SetRewardIcon(RewardTypes rewardType)
         {
-            _rewardType = rewardType;
         }
 
         public void SetRewaradItemAmount(int amount)
