@@ -85,6 +85,13 @@ namespace Modules.App.View.UI.Panels.PopupsPanels.Friends
                 item.SetAvatar(avatarIcon);
         }
 
+        public void SetItemName(string userID, string nameString)
+        {
+            FriendsPanelItem item;
+            if (_items.TryGetValue(userID, out item))
+                item.SetName(nameString);
+        }
+
         #endregion
 
         #region UNITY_CALLBACKS

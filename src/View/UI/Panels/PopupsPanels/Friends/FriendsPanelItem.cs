@@ -36,9 +36,14 @@ namespace Modules.App.View.UI.Panels.PopupsPanels.Friends
         public void Setup(string userID, string nameString, Sprite avatarIcon)
         {
             _userID = userID;
-            _nameText.text = nameString;
+            SetName(nameString);
             SetAvatar(avatarIcon);
             SetButtonActive(true, string.Empty);
+        }
+
+        public void SetName(string nameString)
+        {
+            _nameText.text = nameString;
         }
 
         public void SetAvatar(Sprite avatarIcon)
