@@ -1,5 +1,6 @@
 using System.IO;
 using Modules.App.Services.State.Types;
+using Modules.App.Services.Viber;
 using Modules.App.View.UI.Popups;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -136,5 +137,16 @@ public class StartJobsTests : GameTest
         Engine.Step();
         Run("tap QuitGamePopup OnQuitGameButtonClicked");
         Assert.True(Application.IsQuitRequested);
+    }
+
+    [Fact]
+    public void StoppingTheGameLetsGoOfTheViberHandlers()
+    {
+        StartGame();
+
+        Engine.Reset();
+
+        Assert.Null(ViberService.OnConnectionComplete);
+        Assert.Null(ViberService.OnConnectionCanceled);
     }
 }

@@ -407,11 +407,19 @@ namespace UnityEngine
                         Disable(component);
                     }
                 }
+                // Every OnDestroy of the hierarchy runs before any of its objects is gone, so
+                // one component can still reach the others of its object.
                 foreach (var node in hierarchy)
                 {
                     foreach (var component in node.Components.ToArray())
                     {
                         SendDestroy(component);
+                    }
+                }
+                foreach (var node in hierarchy)
+                {
+                    foreach (var component in node.Components.ToArray())
+                    {
                         Forget(component);
                     }
                     node._destroyed = true;
