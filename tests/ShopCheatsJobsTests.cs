@@ -200,4 +200,24 @@ public class ShopCheatsJobsTests : GameTest
             return levels.Any(level => (int)level["level_id"] == 1 && (int)level["stars"] == 3);
         }
     }
+
+    [Fact]
+    public void LivesRefilledOfflineWhenTheServerIsLostOnTheRequestCostTheirPriceOnce()
+    {
+        StartAsNewGuest();
+        PlayLevel1(10);
+        App.UIService.ShowGetLivesPopup();
+        GameServer.IsDownFor = "purchase_live";
+        try
+        {
+            Run("tap GetLivesPopup OnRefillOnButtonClicked");
+            WaitFor(() => App.UIService.PurchaseSuccessPopup.IsVisible());
+        }
+        finally
+        {
+            GameServer.IsDownFor = null;
+        }
+        Assert.Equal(5, Lives);
+        Assert.Equal(400, Coins);
+    }
 }

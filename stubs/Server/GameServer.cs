@@ -26,6 +26,12 @@ public static class GameServer
     /// </summary>
     public static bool IsDown;
 
+    /// <summary>
+    /// While set, the next request of this command (cmd_id) gets HTTP 503, as when the server is lost just then; it
+    /// is then cleared.
+    /// </summary>
+    public static string IsDownFor;
+
     private static HttpListener _listener;
     private static ServerStore _store;
     private static GameApi _game;
@@ -103,7 +109,14 @@ public static class GameServer
 
         if (path == "/api" && context.Request.HttpMethod == "POST")
         {
-            Write(context, "application/json", _game.Answer(ParseForm(body)));
+            var form = ParseForm(body);
+            if (IsDownFor != null && form.GetValueOrDefault("cmd_id") == IsDownFor)
+            {
+                IsDownFor = null;
+                context.Response.StatusCode = 503;
+                return;
+            }
+            Write(context, "application/json", _game.Answer(form));
         }
         else if (path == "/api/bin/static.json")
         {
