@@ -112,6 +112,7 @@ namespace Modules.App.Controller.States {
             SetupPlayerAvatar();
 
             _appInject.UIService.Show(_lobbyWindow);
+            CheckHardTutorial();
             // When entered through LoadingLobby, the state before it is reported, so analytics see
             // InGame or the like rather than the loading step.
             var fromState = _previousState.StateType != StateType.LoadingLobby
