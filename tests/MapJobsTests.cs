@@ -172,6 +172,19 @@ public class MapJobsTests : GameTest
         var friend = NewPlayer(NewViberUser());
         ConnectViberFromTheInbox();
         Assert.True(App.ViberCommands.HasViberAuth());
+        OpenTheInboxWithAGiftFrom(friend);
+        Run("tap InboxMessagesPanelItem OnAcceptButtonClicked");
+        WaitFor(() => App.UIService.RewardPopup.IsVisible());
+        Assert.Equal(5, App.PlayerModel.CurrentPlayer.Lifes);
+        Assert.Equal(0, App.GiftsModel.IncomingGiftsCount);
+    }
+
+    /// <summary>
+    /// The friend sends the signed-in player a gift; a level left through its quit popup brings the map, and its gift
+    /// list, back.
+    /// </summary>
+    private void OpenTheInboxWithAGiftFrom(string friend)
+    {
         var row = Post("social_friends_register", friend, "friends=" + App.PlayerModel.CurrentPlayer.UserId)["user_friends"][0]["id"];
         Post("social_gift_send", friend, "user_friend_id=" + row);
 
@@ -182,10 +195,32 @@ public class MapJobsTests : GameTest
         Run("tap QuitLevelPopup OnQuitLevelButtonClicked");
         WaitFor(() => IsIn(StateType.Lobby), 30);
         Run("tap LobbyWindow OnInboxButtonClicked");
-        Run("tap InboxMessagesPanelItem OnAcceptButtonClicked");
-        WaitFor(() => App.UIService.RewardPopup.IsVisible());
-        Assert.Equal(5, App.PlayerModel.CurrentPlayer.Lifes);
-        Assert.Equal(0, App.GiftsModel.IncomingGiftsCount);
+    }
+
+    [Fact]
+    public void AFriendsPhotoThatComesWhileTheInboxIsOpenShowsOnTheirGift()
+    {
+        StartOnTheMap(2);
+        Run("tap LevelTargetPopup OnCloseButtonClicked");
+        var viberFriend = NewViberUser();
+        var friend = NewPlayer(viberFriend);
+        GameServer.IsDownFor = "/share/photo/" + viberFriend["Photo"];
+        ConnectViberFromTheInbox();
+        OpenTheInboxWithAGiftFrom(friend);
+        Image avatar = Child(App.UIService.InboxMessagesPopup, "_avatarImage").GetComponent<Image>();
+        Assert.Same(App.ViberCommands.GetDefaultAvatar(true), avatar.sprite);
+
+        GameServer.IsDown = true;
+        try
+        {
+            WaitFor(() => !App.ConnectionModel.IsConnected, 15);
+        }
+        finally
+        {
+            GameServer.IsDown = false;
+        }
+        WaitFor(() => avatar.sprite != App.ViberCommands.GetDefaultAvatar(true), 15);
+        Assert.Same(App.FriendModel.GetFriend((string)viberFriend["Id"]).Avatar, avatar.sprite);
     }
 
     [Fact]

@@ -27,8 +27,8 @@ public static class GameServer
     public static bool IsDown;
 
     /// <summary>
-    /// While set, the next request of this command (cmd_id) gets HTTP 503, as when the server is lost just then; it
-    /// is then cleared.
+    /// While set, the next request of this command (cmd_id), or of this path, gets HTTP 503, as when the server is
+    /// lost just then; it is then cleared.
     /// </summary>
     public static string IsDownFor;
 
@@ -101,6 +101,12 @@ public static class GameServer
             return;
         }
         var path = context.Request.Url.AbsolutePath;
+        if (IsDownFor != null && path == IsDownFor)
+        {
+            IsDownFor = null;
+            context.Response.StatusCode = 503;
+            return;
+        }
         string body;
         using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
         {
