@@ -101,27 +101,21 @@ public static class GameServer
             return;
         }
         var path = context.Request.Url.AbsolutePath;
-        if (IsDownFor != null && path == IsDownFor)
-        {
-            IsDownFor = null;
-            context.Response.StatusCode = 503;
-            return;
-        }
         string body;
         using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
         {
             body = reader.ReadToEnd();
         }
+        var form = path == "/api" ? ParseForm(body) : null;
+        if (IsDownFor != null && IsDownFor == (form == null ? path : form.GetValueOrDefault("cmd_id")))
+        {
+            IsDownFor = null;
+            context.Response.StatusCode = 503;
+            return;
+        }
 
         if (path == "/api" && context.Request.HttpMethod == "POST")
         {
-            var form = ParseForm(body);
-            if (IsDownFor != null && form.GetValueOrDefault("cmd_id") == IsDownFor)
-            {
-                IsDownFor = null;
-                context.Response.StatusCode = 503;
-                return;
-            }
             Write(context, "application/json", _game.Answer(form));
         }
         else if (path == "/api/bin/static.json")
