@@ -130,6 +130,57 @@ public class LevelJobsTests : GameTest
     }
 
     /// <summary>
+    /// A booster button with none owned offers it for coins, and once bought uses it; the level 3
+    /// tutorial's booster is used without owning one, and level 4's tutorial gives its booster free.
+    /// </summary>
+    [Fact]
+    public void BoosterButtonsSellWhatIsNotOwnedAndUseWhatIs()
+    {
+        StartAfterTutorial(0);
+        Run("tap PowerupPanel OnRemoveLineButtonClicked");
+        Run("tap PowerupPurchasePopup OnPurchaseButtonClicked");
+        WaitFor(() => App.UIService.PurchaseSuccessPopup.IsVisible());
+        Assert.Equal(400, App.PlayerModel.CurrentPlayer.Coins);
+        Assert.Equal(3, App.PowerupsCommands.GetAmountPowerUp(PowerUpType.RemoveLine));
+        Run("tap PurchaseSuccessPopup OnContinueButtonClicked");
+        Run("tap PowerupPanel OnRemoveLineButtonClicked");
+        WaitFor(() => App.PowerupsCommands.GetAmountPowerUp(PowerUpType.RemoveLine) == 2);
+        Engine.RunFor(2f);
+
+        foreach (var level in new[] { 1, 2, 3 })
+        {
+            if (level == 3)
+            {
+                Run("tap PowerupPanel OnRemoveOneButtonClicked");
+                WaitFor(() => !App.TutorialModel.IsGameTutorialEnabled);
+            }
+            Run("move " + level * 100);
+            WaitForResult(LevelTargetPopupType.AfterLevelWin);
+            Run("tap LevelTargetPopup OnNextButtonClicked");
+            WaitFor(() => IsIn(StateType.Lobby), 30);
+            if (level == 2)
+            {
+                WaitFor(() => App.UIService.RewardPopup.IsVisible());
+                Run("tap RewardPopup OnClaimButtonClicked");
+            }
+            WaitFor(() => Result.IsVisible());
+            Run("tap LevelTargetPopup OnNextButtonClicked");
+            WaitFor(() => IsIn(StateType.InGame), 30);
+            WaitFor(() => App.UIService.TutorialPopup.IsVisible(), 5);
+        }
+
+        Run("tap PowerupPanel OnSwapTwoButtonClicked");
+        Run("tap PowerupPurchasePopup OnPurchaseButtonClicked");
+        WaitFor(() => App.UIService.PurchaseSuccessPopup.IsVisible());
+        Assert.Equal(3, App.PowerupsCommands.GetFullAmountPowerUp(PowerUpType.SwapTwo));
+        Assert.Equal(500, App.PlayerModel.CurrentPlayer.Coins);
+        Run("tap PurchaseSuccessPopup OnContinueButtonClicked");
+        Run("tap PowerupPanel OnSwapTwoButtonClicked");
+        WaitFor(() => !App.TutorialModel.IsGameTutorialEnabled);
+        Assert.Equal(2, App.PowerupsCommands.GetAmountPowerUp(PowerUpType.SwapTwo));
+    }
+
+    /// <summary>
     /// A friend with 50 points on level 1 is beaten by the player's 100: the new record popup
     /// comes first, and Share leads on to the result.
     /// </summary>

@@ -94,19 +94,6 @@ public class ShopCheatsJobsTests : GameTest
     }
 
     [Fact]
-    public void BoosterOfferIsBoughtWithCoins()
-    {
-        StartAsNewGuest();
-        App.StoreModel.CurrentPurchase = App.StoreModel.GetPurchaseByType(VirtualResourceType.PowerupRemoveOne);
-        App.UIService.ShowPowerupPurchasePopup();
-
-        Run("tap PowerupPurchasePopup OnPurchaseButtonClicked");
-        WaitFor(() => App.UIService.PurchaseSuccessPopup.IsVisible());
-        Assert.Equal(400, Coins);
-        Assert.Equal(3, App.PowerupsCommands.GetAmountPowerUp(PowerUpType.RemoveOne));
-    }
-
-    [Fact]
     public void ViewOnlyPopupsGiveNothingAndClose()
     {
         StartAsNewGuest();

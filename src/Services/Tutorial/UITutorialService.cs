@@ -61,9 +61,16 @@ namespace Modules.App.Services.Tutorial
 			HideArrow();
 		}
 
+		/// <summary>
+		/// The power-up buying step of the in-game tutorial ends with the UI tutorial.
+		/// </summary>
 		private void App_UITutorialEnded()
 		{
 			HideArrow();
+			if (_appInject.TutorialModel.IsUITutorialEnabled)
+			{
+				_appInject.GameController.ChangeTutorialStep();
+			}
 		}
 
 		private IEnumerator PositioningArrow(float delay, ArrowPositioningType positioningType, RectTransform target, float rotationAngle)

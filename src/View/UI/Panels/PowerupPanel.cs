@@ -1,3 +1,4 @@
+using System;
 using Modules.App.Data.Powerups;
 using UnityEngine;
 using UnityEngine.UI;
@@ -10,6 +11,12 @@ namespace Modules.App.View.UI.Panels
     /// </summary>
     public class PowerupPanel : MonoBehaviour
     {
+        #region EVENTS
+
+        public event Action<PowerUpType> PowerupButtonClicked;
+
+        #endregion
+
         #region PRIVATE_VARS
 
         [SerializeField]
@@ -65,6 +72,35 @@ namespace Modules.App.View.UI.Panels
 
         #endregion
 
+        #region BUTTONS_METHODS
+
+        public void OnRemoveOneButtonClicked()
+        {
+            OnPowerupClicked(PowerUpType.RemoveOne);
+        }
+
+        public void OnRemoveLineButtonClicked()
+        {
+            OnPowerupClicked(PowerUpType.RemoveLine);
+        }
+
+        public void OnSwapTwoButtonClicked()
+        {
+            OnPowerupClicked(PowerUpType.SwapTwo);
+        }
+
+        public void OnRemove3Area3x3ButtonClicked()
+        {
+            OnPowerupClicked(PowerUpType.Remove3Area3x3);
+        }
+
+        public void OnShuffleButtonClicked()
+        {
+            OnPowerupClicked(PowerUpType.Shuffle);
+        }
+
+        #endregion
+
         #region PRIVATE_METHODS
 
         private Button GetPowerupButton(PowerUpType powerUpType)
@@ -84,6 +120,16 @@ namespace Modules.App.View.UI.Panels
                 default:
                     return null;
             }
+        }
+
+        #endregion
+
+        #region EVENT_CALLBACKS
+
+        private void OnPowerupClicked(PowerUpType powerUpType)
+        {
+            if (PowerupButtonClicked != null)
+                PowerupButtonClicked(powerUpType);
         }
 
         #endregion
