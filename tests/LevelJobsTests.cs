@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Text;
@@ -181,11 +182,12 @@ public class LevelJobsTests : GameTest
     }
 
     /// <summary>
-    /// A friend with 50 points on level 1 is beaten by the player's 100: the new record popup
-    /// comes first, and Share leads on to the result.
+    /// Friends with 50 and 80 points on level 1 are beaten by the player's 100, one with 150 is not:
+    /// the new record popup shows them before the result, Share opens the beaten friends to brag
+    /// to one of them, Share all brags to the other, and the result follows once.
     /// </summary>
     [Fact]
-    public void BeatingAFriendShowsTheNewRecordBeforeTheResult()
+    public void BeatingFriendsShowsTheNewRecordAndBragsToThemBeforeTheResult()
     {
         StartGame();
         var settings = JObject.Parse(File.ReadAllText(Path.Combine(Resources.RootPath, "BuildEnvironment.json")));
@@ -193,10 +195,17 @@ public class LevelJobsTests : GameTest
         var http = new HttpClient();
         string Post(string path, HttpContent content) => http.PostAsync(server + path, content).Result.Content.ReadAsStringAsync().Result;
         string Api(string form) => Post("/api", new StringContent(form, Encoding.UTF8, "application/x-www-form-urlencoded"));
-        var viberId = (string)JObject.Parse(Post("/viber/get_user_profile", new StringContent("{\"token\":\"" + Guid.NewGuid().ToString("N") + "\"}")))["Id"];
-        var userId = (int)JObject.Parse(Api("cmd_id=register_viber&user_id=0&hwid=friend&viber_id=" + viberId))["user_id"];
-        Api("cmd_id=login_viber&viber_id=" + viberId + "&user_id=" + userId);
-        Api("cmd_id=level_record&level_id=1&stars=1&score=50&moves=0&completion_state=1&user_id=" + userId);
+        string Friend(int score)
+        {
+            var viberId = (string)JObject.Parse(Post("/viber/get_user_profile", new StringContent("{\"token\":\"" + Guid.NewGuid().ToString("N") + "\"}")))["Id"];
+            var userId = (int)JObject.Parse(Api("cmd_id=register_viber&user_id=0&hwid=friend&viber_id=" + viberId))["user_id"];
+            Api("cmd_id=login_viber&viber_id=" + viberId + "&user_id=" + userId);
+            Api("cmd_id=level_record&level_id=1&stars=1&score=" + score + "&moves=0&completion_state=1&user_id=" + userId);
+            return viberId;
+        }
+        var beaten = new[] { Friend(50), Friend(80) };
+        var notBeaten = Friend(150);
+        var sent = GameServer.ViberMessages().Length;
 
         Run("tap MenuWindow OnConnectToViberButtonClicked");
         Run("send ViberService EventScheme viber://connect?auth-result=0&token=" + Guid.NewGuid().ToString("N"));
@@ -206,9 +215,24 @@ public class LevelJobsTests : GameTest
         Run("move 100");
         WaitFor(() => App.UIService.NewRecordPopup.IsVisible(), 5);
         Assert.False(Result.IsVisible());
+        // Players of earlier tests on the same server may be beaten too.
+        var shown = App.InGameModel.BeatedFriends.ConvertAll(friend => friend.Id);
+        Assert.Superset(new HashSet<string>(beaten), new HashSet<string>(shown));
+        Assert.DoesNotContain(notBeaten, shown);
+        var screen = PlayerHost.Screen();
+        Assert.Contains("_scoreText=\"100\"", screen);
+        Assert.Contains("_beatedFriendsText=\"" + string.Join(", ", App.InGameModel.BeatedFriends.ConvertAll(friend => friend.Name)) + "\"", screen);
 
         Run("tap NewRecordPopup OnShareButtonClicked");
-        Assert.False(App.UIService.NewRecordPopup.IsVisible());
+        Assert.True(App.UIService.BeatedFriendsPopup.IsVisible());
+        Run("tap FriendsPanelItem#0 OnButtonClicked");
+        WaitFor(() => App.InGameModel.BeatedFriends.Count == shown.Count - 1);
+        Assert.Equal(new[] { shown[0] }, GameServer.ViberMessages()[sent..]);
+        Assert.False(Result.IsVisible());
+        Run("tap BeatedFriendsPopup OnShareAllButtonClicked");
+        WaitFor(() => GameServer.ViberMessages().Length == sent + shown.Count);
+        Assert.Equal(shown, GameServer.ViberMessages()[sent..]);
+        Assert.False(App.UIService.BeatedFriendsPopup.IsVisible());
         Assert.Equal(LevelTargetPopupType.AfterLevelWin, Result.LevelTargetPopupType);
         Assert.True(Result.IsVisible());
     }

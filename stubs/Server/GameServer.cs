@@ -75,6 +75,17 @@ public static class GameServer
         }
     }
 
+    /// <summary>
+    /// The destination of each messenger message received so far, in order.
+    /// </summary>
+    public static string[] ViberMessages()
+    {
+        lock (_viber.SentTo)
+        {
+            return _viber.SentTo.ToArray();
+        }
+    }
+
     private static void Serve()
     {
         while (true)

@@ -18,6 +18,11 @@ internal class ViberApi
     /// </summary>
     private const string NoReceiver = "0";
 
+    /// <summary>
+    /// The destination of each message sent so far, in order.
+    /// </summary>
+    public readonly List<string> SentTo = new List<string>();
+
     private readonly ServerStore _store;
     private readonly Dictionary<string, ViberProfile> _profiles = new Dictionary<string, ViberProfile>();
 
@@ -54,6 +59,10 @@ internal class ViberApi
                 return JsonConvert.SerializeObject(new { status = Ok, AppAddressBook = book });
             case "/send_message":
                 var dest = (string)request["dest"];
+                lock (SentTo)
+                {
+                    SentTo.Add(dest);
+                }
                 return Status(dest == NoReceiver || _profiles.Values.Any(p => p.Id == dest) ? Ok : ReceiverNotRegistered);
             case "/set_playing_status":
                 return Status(Ok);

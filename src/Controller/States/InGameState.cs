@@ -116,7 +116,6 @@ namespace Modules.App.Controller.States
             _outOfMovesPopup.CloseButtonClicked += OutOfMovesPopup_ClosePopup;
             _newRecordPopup = _appInject.UIService.NewRecordPopup;
             _newRecordPopup.CloseButtonClicked += TeasingPopups_Closing;
-            _newRecordPopup.ShareButtonClicked += TeasingPopups_Closing;
             _beatedFriendsPopup = _appInject.UIService.BeatedFriendsPopup;
             _beatedFriendsPopup.Hiding += TeasingPopups_Closing;
             _viberConnectPopup = _appInject.UIService.ViberConnectPopup;
@@ -185,7 +184,6 @@ namespace Modules.App.Controller.States
             _outOfMovesPopup.CloseButtonClicked -= OutOfMovesPopup_ClosePopup;
             _outOfMovesPopup = null;
             _newRecordPopup.CloseButtonClicked -= TeasingPopups_Closing;
-            _newRecordPopup.ShareButtonClicked -= TeasingPopups_Closing;
             _newRecordPopup = null;
             _beatedFriendsPopup.Hiding -= TeasingPopups_Closing;
             _beatedFriendsPopup = null;

@@ -1,11 +1,12 @@
+using Modules.App.Services.Const;
 using Modules.App.View.Mediators.Base;
 using Modules.App.View.UI.Popups;
 
 namespace Modules.App.View.Mediators.Popups
 {
     /// <summary>
-    /// Mediator for the new-record popup: hides the popup on Close or Share; InGameState then shows
-    /// the level result.
+    /// Mediator for the new-record popup: shows the record and the friends it beat; Close hides the
+    /// popup and InGameState then shows the level result, Share opens the beaten-friends popup.
     /// </summary>
     public class NewRecordPopupMediator : PopupViewMediator
     {
@@ -32,6 +33,10 @@ namespace Modules.App.View.Mediators.Popups
         private void NewRecordPopup_Showing()
         {
             _appInject.SoundService.PlayOpenPopupSfx();
+            _newRecordPopup.Setup(_appInject.InGameModel.PlayerScore,
+                _appInject.LocalizationService.Get(AppTexts.BeatedFriends_You_Beated),
+                string.Join(", ", _appInject.InGameModel.BeatedFriends.ConvertAll(friend => friend.Name)),
+                _appInject.LocalizationService.Get(AppTexts.BeatedFriends_Top_Friends));
         }
 
         private void NewRecordPopup_Hiding()
@@ -49,6 +54,7 @@ namespace Modules.App.View.Mediators.Popups
         {
             _appInject.SoundService.PlayClickSfx();
             _appInject.UIService.Hide(_newRecordPopup);
+            _appInject.UIService.Show(_appInject.UIService.BeatedFriendsPopup);
         }
     }
 }
