@@ -47,6 +47,16 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>
+    /// Starts the player again on the saves of the one before, as when the app is reopened: a new
+    /// process holds no messenger token in memory.
+    /// </summary>
+    protected static void Restart()
+    {
+        App.ViberService.AccessToken = string.Empty;
+        PlayerHost.Start(Application.persistentDataPath);
+    }
+
+    /// <summary>
     /// The menu's guest button and its two confirmations: a new player starts in level 1.
     /// </summary>
     protected void StartAsNewGuest()

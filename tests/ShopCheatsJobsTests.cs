@@ -5,6 +5,7 @@ using com.adjust.sdk;
 using DeltaDNA;
 using Modules.App.Data.Powerups;
 using Modules.App.Data.Resources;
+using Modules.App.Data.Rewards;
 using Modules.App.Services.State.Types;
 using Modules.App.View.UI.Base;
 using Newtonsoft.Json.Linq;
@@ -151,6 +152,10 @@ public class ShopCheatsJobsTests : GameTest
         WaitFor(() => GameServer.LogTexts().Any(log => log.Contains("CheatsCommands : ThrowNullReferenceException")));
     }
 
+    /// <summary>
+    /// The level won offline is buffered; its first send when the server is back is lost, so it
+    /// stays buffered and reaches the server at the next reconnection.
+    /// </summary>
     [Fact]
     public void LevelWonOfflineReachesTheServerOnceBackAndIsTracked()
     {
@@ -161,13 +166,16 @@ public class ShopCheatsJobsTests : GameTest
         {
             WaitFor(() => !App.ConnectionModel.IsConnected, 15);
             PlayLevel1(300);
+            GameServer.IsDownFor = "level_record";
         }
         finally
         {
             GameServer.IsDown = false;
         }
 
-        WaitFor(() => ServerLevel1Won(), 15);
+        WaitFor(() => GameServer.IsDownFor == null, 15);
+        Assert.False(ServerLevelWon(1));
+        WaitFor(() => ServerLevelWon(1), 15);
         var names = DDNA.Instance.Events.Skip(events).Select(e => e.Name).ToList();
         Assert.Contains("missionStarted", names);
         Assert.Contains("missionCompleted", names);
@@ -175,16 +183,53 @@ public class ShopCheatsJobsTests : GameTest
     }
 
     /// <summary>
-    /// Asks the server, as a login does, for the player's levels.
+    /// Level 2 (its tutorial first) won with the server lost, and the game quit: the next start,
+    /// with the server back, sends both buffered records once the player is signed in, and the
+    /// tutorial's reward in the reply is due to the player.
     /// </summary>
-    private static bool ServerLevel1Won()
+    [Fact]
+    public void ResultsBufferedBeforeAQuitAreSentAtTheNextSignIn()
+    {
+        StartAsNewGuest();
+        PlayLevel1(300);
+        Run("tap LevelTargetPopup OnNextButtonClicked");
+        WaitFor(() => IsIn(StateType.Lobby), 30);
+        WaitFor(() => App.UIService.LevelTargetPopup.IsVisible());
+        Run("tap LevelTargetPopup OnNextButtonClicked");
+        WaitFor(() => IsIn(StateType.InGame), 30);
+        GameServer.IsDown = true;
+        try
+        {
+            WaitFor(() => !App.ConnectionModel.IsConnected, 15);
+            WaitFor(() => App.UIService.TutorialPopup.IsVisible());
+            Run("move 200");
+            WaitFor(() => App.UIService.LevelTargetPopup.IsVisible());
+            Run("quit");
+        }
+        finally
+        {
+            GameServer.IsDown = false;
+        }
+
+        Restart();
+        WaitFor(() => IsIn(StateType.Menu) && App.UIService.ViberConnectPopup.IsVisible(), 30);
+        Assert.False(ServerLevelWon(2));
+        Run("tap ViberConnectPopup OnCloseButtonClicked");
+        WaitFor(() => ServerLevelWon(2), 15);
+        WaitFor(() => App.RewardModel.PlayerRewardsList.Any(reward => reward.RewardForAction == RewardForActionType.CompletedHardTutorial));
+    }
+
+    /// <summary>
+    /// Asks the server, as a login does, whether the player has won the level.
+    /// </summary>
+    private static bool ServerLevelWon(int levelId)
     {
         using (var client = new HttpClient())
         {
             var form = new StringContent("cmd_id=login&user_id=" + App.ServerCommands.GetUserId(), Encoding.UTF8, "application/x-www-form-urlencoded");
             var answer = client.PostAsync(App.AppModel.Settings.BuildEnvironment.ServerConfiguration.RequestURL, form).Result;
             var levels = JObject.Parse(answer.Content.ReadAsStringAsync().Result)["gamestate"]["user_level"];
-            return levels.Any(level => (int)level["level_id"] == 1 && (int)level["stars"] == 3);
+            return levels.Any(level => (int)level["level_id"] == levelId && (int)level["stars"] > 0);
         }
     }
 

@@ -15,16 +15,6 @@ public class StartJobsTests : GameTest
 {
     private const string ViberToken = "vbtoken-0123456789abcdefghijklmnopqrstu";
 
-    /// <summary>
-    /// Starts the player again on the saves of the one before, as when the app is reopened: a new
-    /// process holds no messenger token in memory.
-    /// </summary>
-    private static void Restart()
-    {
-        App.ViberService.AccessToken = string.Empty;
-        PlayerHost.Start(Application.persistentDataPath);
-    }
-
     private static void SendViberToken(string token)
     {
         Run("tap MenuWindow OnConnectToViberButtonClicked");

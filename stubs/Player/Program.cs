@@ -39,6 +39,8 @@ public static class Program
                 Engine.RunFor(1f / 60f);
             }
         }
+        // As Unity does for a quitting app, the game's objects are released.
+        Engine.Reset();
         return 0;
     }
 }

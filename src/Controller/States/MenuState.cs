@@ -438,6 +438,11 @@ namespace Modules.App.Controller.States
         void ServerCommand_LoginSuccess()
         {
             _appInject.UIService.HideLoadingPopup();
+            // What was buffered offline, by this session or an earlier one, is sent once signed in.
+            if (_appInject.ConnectionModel.IsConnected)
+            {
+                _appInject.OfflineService.SendBuffer();
+            }
             ChangeState();
         }
 

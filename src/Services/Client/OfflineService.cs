@@ -51,7 +51,9 @@ namespace Modules.App.Services.Client
         }
 
         /// <summary>
-        /// Sends the level and tutorial results buffered while offline, then empties the buffer.
+        /// Sends the level and tutorial results buffered while offline and empties the buffer; the
+        /// replies are taken as those of the online sends, and a record whose send fails goes back
+        /// into the buffer for the next time.
         /// </summary>
         public void SendBuffer()
         {
@@ -61,12 +63,16 @@ namespace Modules.App.Services.Client
             {
                 if (item.type == BufferDataType.LevelResult)
                 {
-                    _appInject.NetworkService.LevelRecord(JsonConvert.DeserializeObject<LevelArgs>(item.data),
-                        response => _appInject.PlayerCommands.SetGameResources(response.timestamp, response.user_model), null);
+                    var levelArgs = JsonConvert.DeserializeObject<LevelArgs>(item.data);
+                    _appInject.NetworkService.LevelRecord(levelArgs,
+                        response => _appInject.PlayerCommands.SetGameResources(response.timestamp, response.user_model),
+                        errorCode => SaveLevelResult(levelArgs));
                 }
                 else
                 {
-                    _appInject.NetworkService.TutorialRecord(JsonConvert.DeserializeObject<TutorialArgs>(item.data), null, null);
+                    var tutorialArgs = JsonConvert.DeserializeObject<TutorialArgs>(item.data);
+                    _appInject.ServerCommands.TutorialCompletedRecord(_appInject.TutorialModel.GetTutorialById(tutorialArgs.TutorialId),
+                        null, () => TutorialRecord(tutorialArgs));
                 }
             }
         }
