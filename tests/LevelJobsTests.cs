@@ -204,7 +204,7 @@ public class LevelJobsTests : GameTest
             return viberId;
         }
         var beaten = new[] { Friend(50), Friend(80) };
-        var notBeaten = Friend(150);
+        Friend(150);
         var sent = GameServer.ViberMessages().Length;
 
         Run("tap MenuWindow OnConnectToViberButtonClicked");
@@ -215,10 +215,8 @@ public class LevelJobsTests : GameTest
         Run("move 100");
         WaitFor(() => App.UIService.NewRecordPopup.IsVisible(), 5);
         Assert.False(Result.IsVisible());
-        // Players of earlier tests on the same server may be beaten too.
         var shown = App.InGameModel.BeatedFriends.ConvertAll(friend => friend.Id);
-        Assert.Superset(new HashSet<string>(beaten), new HashSet<string>(shown));
-        Assert.DoesNotContain(notBeaten, shown);
+        Assert.Equal(new HashSet<string>(beaten), new HashSet<string>(shown));
         var screen = PlayerHost.Screen();
         Assert.Contains("_scoreText=\"100\"", screen);
         Assert.Contains("_beatedFriendsText=\"" + string.Join(", ", App.InGameModel.BeatedFriends.ConvertAll(friend => friend.Name)) + "\"", screen);

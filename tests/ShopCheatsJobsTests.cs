@@ -220,6 +220,34 @@ public class ShopCheatsJobsTests : GameTest
     }
 
     /// <summary>
+    /// The server keeps its players across a restart of the player: a tester's cheated coins and
+    /// won level come back with the tester flag at the next sign-in.
+    /// </summary>
+    [Fact]
+    public void ARestartedPlayerMeetsTheServerWithItsProgress()
+    {
+        StartGame();
+        GameServer.SetAdminDevice(SystemInfo.deviceUniqueIdentifier, true);
+        Run("tap MenuWindow OnConnectAsGuestButtonClicked");
+        WaitFor(() => MNPopup.Pending != null);
+        Run("dialog yes");
+        WaitFor(() => MNPopup.Pending != null);
+        Run("dialog yes");
+        WaitFor(() => IsIn(StateType.InGame), 30);
+        Run("tap CheatsPanel OnAdd100CoinsButtonClicked");
+        PlayLevel1(100);
+        WaitFor(() => Coins == 600 && ServerLevelWon(1));
+
+        Restart();
+        WaitFor(() => IsIn(StateType.Menu) && App.UIService.ViberConnectPopup.IsVisible(), 30);
+        Run("tap ViberConnectPopup OnCloseButtonClicked");
+        WaitFor(() => IsIn(StateType.Lobby), 30);
+        Assert.Equal(600, Coins);
+        Assert.Equal(2, App.PlayerModel.CurrentPlayer.LastUnlockedLevel);
+        Assert.True(App.PlayerModel.CurrentPlayer.isTester);
+    }
+
+    /// <summary>
     /// Asks the server, as a login does, whether the player has won the level.
     /// </summary>
     private static bool ServerLevelWon(int levelId)

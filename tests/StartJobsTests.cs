@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using Modules.App.Services.Const;
 using Modules.App.Services.State.Types;
 using Modules.App.Services.Viber;
 using Modules.App.View.UI.Popups;
@@ -127,6 +129,34 @@ public class StartJobsTests : GameTest
         Engine.Step();
         Run("tap QuitGamePopup OnQuitGameButtonClicked");
         Assert.True(Application.IsQuitRequested);
+    }
+
+    /// <summary>
+    /// On a device without Viber its sign-in asks to get the app, whose YES opens the store link
+    /// and leaves the menu's connection choices on screen.
+    /// </summary>
+    [Fact]
+    public void WithoutViberItsSignInOffersTheAppInstead()
+    {
+        AndroidJavaObject.HasViber = false;
+        var console = Console.Out;
+        var printed = new StringWriter();
+        try
+        {
+            StartGame();
+            Run("tap MenuWindow OnConnectToViberButtonClicked");
+            WaitFor(() => MNPopup.Pending != null);
+            Assert.Equal(AppTexts.NoViberPopup_Title, MNPopup.Pending.title);
+            Console.SetOut(printed);
+            Run("dialog yes");
+        }
+        finally
+        {
+            Console.SetOut(console);
+            AndroidJavaObject.HasViber = true;
+        }
+        Assert.Contains("OpenURL: https://app.adjust.com/", printed.ToString());
+        WaitFor(() => GameObject.Find("_connectionMenuPanel") != null);
     }
 
     [Fact]

@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Threading;
 using Modules.App.View.UI.Base;
 using Modules.Game.Setup;
 using Newtonsoft.Json.Linq;
@@ -16,7 +17,8 @@ using UnityEngine.UI;
 public static class PlayerHost
 {
     /// <summary>
-    /// Starts the server stand-in (once a process) and the game, with its saves under persistentDataPath.
+    /// Starts the server stand-in (once a process; its store is the file among the saves) and the game, with its
+    /// saves under persistentDataPath.
     /// </summary>
     public static void Start(string persistentDataPath)
     {
@@ -27,7 +29,7 @@ public static class PlayerHost
         var settings = JObject.Parse(File.ReadAllText(Path.Combine(Resources.RootPath, "BuildEnvironment.json")));
         var server = new Uri((string)settings["_serverConfiguration"]["RequestURL"]).GetLeftPart(UriPartial.Authority) + "/";
         var staticData = Path.Combine(Resources.RootPath, "static_data.json");
-        GameServer.Start(server, staticData);
+        GameServer.Start(server, staticData, Path.Combine(persistentDataPath, "game-server.json"));
         // The device's store sells the game's in-app products (the store's own prices are not here).
         IAPManager.StoreCatalogue.Clear();
         foreach (var inapp in JObject.Parse(File.ReadAllText(staticData))["inapps"])
@@ -59,6 +61,8 @@ public static class PlayerHost
             case "power": Game().ActivatePowerUp((m3core.v3.type.TypePower)Enum.Parse(typeof(m3core.v3.type.TypePower), args[0], true)); return string.Empty;
             case "nomoves": Game().NoPossibleMoves(); return string.Empty;
             case "addmoves": Game().AddMoves(int.Parse(args[0])); return string.Empty;
+            case "pause": Engine.Pause(true); Thread.Sleep(TimeSpan.FromSeconds(float.Parse(args[0], System.Globalization.CultureInfo.InvariantCulture))); Engine.Pause(false); return string.Empty;
+            case "server": GameServer.IsDown = args[0] == "down"; return string.Empty;
             case "wait": Engine.RunFor(float.Parse(args[0], System.Globalization.CultureInfo.InvariantCulture)); return string.Empty;
             case "screen": return Screen();
             case "quit": Application.Quit(); return string.Empty;

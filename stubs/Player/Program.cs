@@ -1,5 +1,6 @@
 // The Unity player stand-in's console: starts the game, then reads the player's commands, one a
 // line, from the file given as the argument or from standard input, running frames meanwhile.
+// The option --no-viber starts it as a device without the Viber app.
 using System;
 using System.Collections.Concurrent;
 using System.IO;
@@ -10,6 +11,9 @@ public static class Program
 {
     public static int Main(string[] args)
     {
+        // --no-viber: the device has no Viber app.
+        AndroidJavaObject.HasViber = Array.IndexOf(args, "--no-viber") < 0;
+        args = Array.FindAll(args, arg => arg != "--no-viber");
         var saves = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "match3-player");
         PlayerHost.Start(saves);
 

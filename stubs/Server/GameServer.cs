@@ -1,6 +1,7 @@
 // Stands in for the game server and the messenger's REST API (neither is here): an HttpListener on 127.0.0.1 that
 // answers POST /api (the game commands), GET /api/bin/static.json (the static data file it was started with),
-// POST /viber/... (the messenger) and GET /share/photo/{id} (a blank image). One request at a time, in memory.
+// POST /viber/... (the messenger) and GET /share/photo/{id} (a blank image). One request at a time; the store is
+// written to its file after each.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -38,17 +39,19 @@ public static class GameServer
     private static ViberApi _viber;
 
     /// <summary>
-    /// Starts listening on prefix (e.g. "http://127.0.0.1:8765/"); later calls do nothing.
+    /// Starts listening on prefix (e.g. "http://127.0.0.1:8765/"), once a process, with the store as the file at
+    /// storePath left it; a later call only takes the store from that file again, as a restarted player meets the
+    /// server.
     /// </summary>
-    public static void Start(string prefix, string staticDataPath)
+    public static void Start(string prefix, string staticDataPath, string storePath)
     {
+        _store = new ServerStore(staticDataPath, storePath);
+        _game = new GameApi(_store);
+        _viber = new ViberApi(_store);
         if (_listener != null)
         {
             return;
         }
-        _store = new ServerStore(staticDataPath);
-        _game = new GameApi(_store);
-        _viber = new ViberApi(_store);
         _listener = new HttpListener();
         _listener.Prefixes.Add(prefix);
         _listener.Start();
@@ -94,6 +97,7 @@ public static class GameServer
             try
             {
                 Answer(context);
+                _store.Save();
             }
             catch (Exception exception)
             {

@@ -1,12 +1,15 @@
 // Stands in for the game server's storage (the server is not here): the static data it was started with and its
-// users with their progress, resources, friends, gifts and pending rewards, all in memory. Rows are written as the
-// client reads them (snake_case fields); what the client does not read is marked [JsonIgnore].
+// users with their progress, resources, friends, gifts and pending rewards, and the messenger's users, kept in a
+// file between starts as a server keeps its data. Rows are written as the client reads them (snake_case fields);
+// what the client does not read is marked [JsonIgnore], and the file holds it too.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using Newtonsoft.Json.Serialization;
 
 internal class ServerStore
 {
@@ -15,14 +18,71 @@ internal class ServerStore
     public readonly List<ServerUser> Users = new List<ServerUser>();
     public readonly List<ConversionRow> Conversions = new List<ConversionRow>();
     public readonly List<LogRow> Logs = new List<LogRow>();
+    /// <summary>
+    /// The messenger's users by the access token that stands for each.
+    /// </summary>
+    public readonly Dictionary<string, ViberProfile> ViberProfiles = new Dictionary<string, ViberProfile>();
 
+    private static readonly JsonSerializerSettings EveryField = new JsonSerializerSettings { ContractResolver = new EveryFieldResolver() };
+
+    private readonly string _path;
     private int _lastUserId;
     private int _lastRowId;
 
-    public ServerStore(string staticDataPath)
+    /// <summary>
+    /// The store as its file at path left it, or a new one when there is no file.
+    /// </summary>
+    public ServerStore(string staticDataPath, string path)
     {
         StaticFile = File.ReadAllBytes(staticDataPath);
         Static = JObject.Parse(File.ReadAllText(staticDataPath));
+        _path = path;
+        if (File.Exists(path))
+        {
+            var saved = JsonConvert.DeserializeObject<SavedStore>(File.ReadAllText(path), EveryField);
+            Users.AddRange(saved.Users);
+            Conversions.AddRange(saved.Conversions);
+            foreach (var profile in saved.ViberProfiles)
+            {
+                ViberProfiles.Add(profile.Key, profile.Value);
+            }
+            Static["admin_devices"] = saved.AdminDevices;
+            _lastUserId = saved.LastUserId;
+            _lastRowId = saved.LastRowId;
+        }
+    }
+
+    public void Save()
+    {
+        var saved = new SavedStore
+        {
+            Users = Users, Conversions = Conversions, ViberProfiles = ViberProfiles,
+            AdminDevices = (JArray)Static["admin_devices"], LastUserId = _lastUserId, LastRowId = _lastRowId
+        };
+        File.WriteAllText(_path, JsonConvert.SerializeObject(saved, EveryField));
+    }
+
+    private class SavedStore
+    {
+        public List<ServerUser> Users;
+        public List<ConversionRow> Conversions;
+        public Dictionary<string, ViberProfile> ViberProfiles;
+        public JArray AdminDevices;
+        public int LastUserId;
+        public int LastRowId;
+    }
+
+    /// <summary>
+    /// Writes the fields marked [JsonIgnore] as well.
+    /// </summary>
+    private class EveryFieldResolver : DefaultContractResolver
+    {
+        protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
+        {
+            var property = base.CreateProperty(member, memberSerialization);
+            property.Ignored = false;
+            return property;
+        }
     }
 
     /// <summary>

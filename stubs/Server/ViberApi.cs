@@ -24,18 +24,12 @@ internal class ViberApi
     public readonly List<string> SentTo = new List<string>();
 
     private readonly ServerStore _store;
-    private readonly Dictionary<string, ViberProfile> _profiles = new Dictionary<string, ViberProfile>();
+    private readonly Dictionary<string, ViberProfile> _profiles;
 
     public ViberApi(ServerStore store)
     {
         _store = store;
-    }
-
-    private class ViberProfile
-    {
-        public string Id;
-        public string Name;
-        public string Photo;
+        _profiles = store.ViberProfiles;
     }
 
     /// <summary>
@@ -91,4 +85,11 @@ internal class ViberApi
         }
         return profile;
     }
+}
+
+internal class ViberProfile
+{
+    public string Id;
+    public string Name;
+    public string Photo;
 }

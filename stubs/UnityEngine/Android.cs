@@ -1,9 +1,14 @@
 // Stand-in for UnityEngine.AndroidJavaClass and UnityEngine.AndroidJavaObject, the bridge to
-// Java: it answers as an Android device that has the Viber app installed.
+// Java: it answers as an Android device that has the Viber app installed, unless told it has not.
 namespace UnityEngine
 {
     public class AndroidJavaObject
     {
+        /// <summary>
+        /// Whether the device has the Viber app; the player's --no-viber option clears it.
+        /// </summary>
+        public static bool HasViber = true;
+
         private readonly string _className;
 
         internal AndroidJavaObject(string className)
@@ -24,14 +29,14 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// The device's answer to a static Java call: yes to a boolean question such as
-        /// MainActivity.hasClientViber(activity), since Viber is installed.
+        /// The device's answer to a static Java call: to a boolean question such as
+        /// MainActivity.hasClientViber(activity), whether Viber is installed.
         /// </summary>
         public T CallStatic<T>(string methodName, params object[] args)
         {
             if (typeof(T) == typeof(bool))
             {
-                return (T)(object)true;
+                return (T)(object)HasViber;
             }
             return default(T);
         }
