@@ -113,6 +113,10 @@ public class CheatsPanelMediator : PanelViewMediator
 		// resource bar calls the overload without an argument.
 		DateTime timer = _appInject.ClientService.UpdateTimerProgress(0);
 		_cheatsPanel.SetNextLifeRestoringTime(timer);
+		var player = _appInject.PlayerModel.CurrentPlayer;
+		_cheatsPanel.SetLifesCount(player.Lifes);
+		_cheatsPanel.SetCoinsCount(player.Coins);
+		_cheatsPanel.SetSocialPointsCount(player.SocialPoints);
 		_appInject.PlayerLifesChangedSignal.AddListener(Player_LifesChanged);
 		_appInject.PlayerCoinsChangedSignal.AddListener(Player_CoinsChanged);
 		_appInject.PlayerSocialPointsChangedSignal.AddListener(Player_SocialPointsChanged);

@@ -131,6 +131,24 @@ public class LevelJobsTests : GameTest
     }
 
     /// <summary>
+    /// In a level, the resource bar's social points button without Viber offers to connect it; the
+    /// sign-in through the messenger closes that offer.
+    /// </summary>
+    [Fact]
+    public void ConnectingViberFromALevelSignsInAndClosesTheOffer()
+    {
+        StartAfterTutorial(0);
+        Run("tap PowerupPanel OnRemoveLineButtonClicked");
+        Run("tap ResourcesPanel OnAddSocialPointsButtonClicked");
+        WaitFor(() => App.UIService.ViberConnectPopup.IsVisible());
+
+        Run("tap ViberConnectPopup OnConnectButtonClicked");
+        Run("send ViberService EventScheme viber://connect?auth-result=0&token=" + Guid.NewGuid().ToString("N"));
+        WaitFor(() => !App.UIService.ViberConnectPopup.IsVisible());
+        Assert.True(App.ViberCommands.HasViberAuth());
+    }
+
+    /// <summary>
     /// A booster button with none owned offers it for coins, and once bought uses it; the level 3
     /// tutorial's booster is used without owning one, and level 4's tutorial gives its booster free.
     /// </summary>

@@ -120,6 +120,7 @@ public class ShopCheatsJobsTests : GameTest
     {
         StartAsTester();
         Assert.True(App.UIService.CheatsPanel.IsVisible());
+        Assert.Contains("_lifesCountText=\"5\", _coinsCountText=\"500\", _socialPointsCountText=\"0\"", PlayerHost.Screen());
 
         Run("tap CheatsPanel OnAdd100CoinsButtonClicked");
         Run("tap CheatsPanel OnRemoveLifeButtonClicked");

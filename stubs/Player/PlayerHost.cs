@@ -62,7 +62,7 @@ public static class PlayerHost
             case "nomoves": Game().NoPossibleMoves(); return string.Empty;
             case "addmoves": Game().AddMoves(int.Parse(args[0])); return string.Empty;
             case "pause": Engine.Pause(true); Thread.Sleep(TimeSpan.FromSeconds(float.Parse(args[0], System.Globalization.CultureInfo.InvariantCulture))); Engine.Pause(false); return string.Empty;
-            case "server": GameServer.IsDown = args[0] == "down"; return string.Empty;
+            case "server": if (args[0] == "lose") GameServer.IsDownFor = args[1]; else GameServer.IsDown = args[0] == "down"; return string.Empty;
             case "wait": Engine.RunFor(float.Parse(args[0], System.Globalization.CultureInfo.InvariantCulture)); return string.Empty;
             case "screen": return Screen();
             case "quit": Application.Quit(); return string.Empty;

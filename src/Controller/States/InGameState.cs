@@ -313,6 +313,7 @@ namespace Modules.App.Controller.States
             switch (status)
             {
                 case ResultConnection.Success:
+                    _appInject.UIService.Hide(_viberConnectPopup);
                     _appInject.ServerCommands.LoginAsViber(ServerCommands_LoginSuccess, ServerCommands_LoginFail);
                     break;
                 case ResultConnection.Error:
