@@ -56,12 +56,17 @@ public abstract class GameTest : IDisposable
         PlayerHost.Start(Application.persistentDataPath);
     }
 
-    /// <summary>
-    /// The menu's guest button and its two confirmations: a new player starts in level 1.
-    /// </summary>
     protected void StartAsNewGuest()
     {
         StartGame();
+        SignInAsGuest();
+    }
+
+    /// <summary>
+    /// The menu's guest button and its two confirmations: a new player starts in level 1.
+    /// </summary>
+    protected static void SignInAsGuest()
+    {
         Run("tap MenuWindow OnConnectAsGuestButtonClicked");
         WaitFor(() => MNPopup.Pending != null);
         Run("dialog yes");

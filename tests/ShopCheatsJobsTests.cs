@@ -46,12 +46,7 @@ public class ShopCheatsJobsTests : GameTest
         GameServer.SetAdminDevice(SystemInfo.deviceUniqueIdentifier, true);
         try
         {
-            Run("tap MenuWindow OnConnectAsGuestButtonClicked");
-            WaitFor(() => MNPopup.Pending != null);
-            Run("dialog yes");
-            WaitFor(() => MNPopup.Pending != null);
-            Run("dialog yes");
-            WaitFor(() => IsIn(StateType.InGame), 30);
+            SignInAsGuest();
         }
         finally
         {
@@ -229,12 +224,7 @@ public class ShopCheatsJobsTests : GameTest
     {
         StartGame();
         GameServer.SetAdminDevice(SystemInfo.deviceUniqueIdentifier, true);
-        Run("tap MenuWindow OnConnectAsGuestButtonClicked");
-        WaitFor(() => MNPopup.Pending != null);
-        Run("dialog yes");
-        WaitFor(() => MNPopup.Pending != null);
-        Run("dialog yes");
-        WaitFor(() => IsIn(StateType.InGame), 30);
+        SignInAsGuest();
         Run("tap CheatsPanel OnAdd100CoinsButtonClicked");
         PlayLevel1(100);
         WaitFor(() => Coins == 600 && ServerLevelWon(1));
