@@ -24,12 +24,10 @@ internal class ViberApi
     public readonly List<string> SentTo = new List<string>();
 
     private readonly ServerStore _store;
-    private readonly Dictionary<string, ViberProfile> _profiles;
 
     public ViberApi(ServerStore store)
     {
         _store = store;
-        _profiles = store.ViberProfiles;
     }
 
     /// <summary>
@@ -48,7 +46,7 @@ internal class ViberApi
             case "/get_user_profile":
                 return JsonConvert.SerializeObject(new { status = Ok, profile.Id, profile.Name, profile.Photo });
             case "/get_friend_list":
-                var book = _profiles.Values.Where(p => p != profile)
+                var book = _store.ViberProfiles.Values.Where(p => p != profile)
                     .ToDictionary(p => p.Id, p => new { p.Name, p.Photo, Has = _store.FindByViber(p.Id) != null });
                 return JsonConvert.SerializeObject(new { status = Ok, AppAddressBook = book });
             case "/send_message":
@@ -57,7 +55,7 @@ internal class ViberApi
                 {
                     SentTo.Add(dest);
                 }
-                return Status(dest == NoReceiver || _profiles.Values.Any(p => p.Id == dest) ? Ok : ReceiverNotRegistered);
+                return Status(dest == NoReceiver || _store.ViberProfiles.Values.Any(p => p.Id == dest) ? Ok : ReceiverNotRegistered);
             case "/set_playing_status":
                 return Status(Ok);
             default:
@@ -77,11 +75,11 @@ internal class ViberApi
             return null;
         }
         ViberProfile profile;
-        if (!_profiles.TryGetValue(token, out profile))
+        if (!_store.ViberProfiles.TryGetValue(token, out profile))
         {
-            var number = _profiles.Count + 1;
+            var number = _store.ViberProfiles.Count + 1;
             profile = new ViberProfile { Id = "viber" + number, Name = "User " + number, Photo = "viber" + number };
-            _profiles[token] = profile;
+            _store.ViberProfiles[token] = profile;
         }
         return profile;
     }
