@@ -59,7 +59,9 @@ internal class ServerStore
             Users = Users, Conversions = Conversions, ViberProfiles = ViberProfiles,
             AdminDevices = (JArray)Static["admin_devices"], LastUserId = _lastUserId, LastRowId = _lastRowId
         };
-        File.WriteAllText(_path, JsonConvert.SerializeObject(saved, EveryField));
+        // Written beside it and moved over it, so a start that reads the file meanwhile never meets half of it.
+        File.WriteAllText(_path + ".tmp", JsonConvert.SerializeObject(saved, EveryField));
+        File.Move(_path + ".tmp", _path, true);
     }
 
     private class SavedStore
