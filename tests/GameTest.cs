@@ -63,15 +63,16 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>
-    /// The menu's guest button and its two confirmations: a new player starts in level 1.
+    /// The menu's guest button and its two confirmations: a new player starts in level 1, one who
+    /// has won levels on the server lands on the map (Lobby).
     /// </summary>
-    protected static void SignInAsGuest()
+    protected static void SignInAsGuest(StateType landsIn = StateType.InGame)
     {
         Run("tap MenuWindow OnConnectAsGuestButtonClicked");
         WaitFor(() => MNPopup.Pending != null);
         Run("dialog yes");
         WaitFor(() => MNPopup.Pending != null);
         Run("dialog yes");
-        WaitFor(() => IsIn(StateType.InGame), 30);
+        WaitFor(() => IsIn(landsIn), 30);
     }
 }

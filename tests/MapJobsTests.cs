@@ -65,12 +65,7 @@ public class MapJobsTests : GameTest
         {
             Post("tutorial_reward", user, "tutorial_reward_id=" + reward["user_tutorial_rewards"][0]["id"]);
         }
-        Run("tap MenuWindow OnConnectAsGuestButtonClicked");
-        WaitFor(() => MNPopup.Pending != null);
-        Run("dialog yes");
-        WaitFor(() => MNPopup.Pending != null);
-        Run("dialog yes");
-        WaitFor(() => IsIn(StateType.Lobby), 30);
+        SignInAsGuest(StateType.Lobby);
         Engine.RunFor(1f);
     }
 
