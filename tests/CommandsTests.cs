@@ -133,6 +133,25 @@ public class CommandsTests : IDisposable
         Assert.False(_rewardChecked);
     }
 
+    /// <summary>
+    /// Levels won offline claim the pending rewards with their records: each is paid once.
+    /// </summary>
+    [Fact]
+    public void LevelsWonOfflinePayAPendingRewardOnce()
+    {
+        OfflineService offlineService = new OfflineService();
+        offlineService.Initialize();
+        _appInject.AppContext.AppServiceScope.OfflineService = offlineService;
+        _appInject.RewardModel.PlayerRewardsList.Add(NewReward(1, RewardForActionType.PowerUpInSoftTutorial, VirtualResourceType.Coins, 50));
+
+        _appInject.ServerCommands.LevelWinRecords(NewLevel(1, 100), null, null);
+        _appInject.ServerCommands.LevelWinRecords(NewLevel(2, 100), null, null);
+
+        Assert.Equal(50, _appInject.PlayerModel.CurrentPlayer.Coins);
+        Assert.Empty(_appInject.RewardModel.PlayerRewardsList);
+        offlineService.Release();
+    }
+
     [Fact]
     public void PowerUpsSpendFreeOnesFirstAndFreeOnesBecomePermanentOrAreDropped()
     {

@@ -131,6 +131,19 @@ public class LevelJobsTests : GameTest
     }
 
     /// <summary>
+    /// A first win with no score still makes the level's result, counts the win and unlocks the
+    /// next level.
+    /// </summary>
+    [Fact]
+    public void AWinWithNoScoreOnANewLevelCountsAndUnlocksTheNext()
+    {
+        StartAsNewGuest();
+        App.LevelsCommands.CompleteLevel(1, 0, 0);
+        Assert.Equal(1, App.LevelModel.GetLevel(1).Result.NumberOfWins);
+        Assert.Equal(2, App.PlayerModel.CurrentPlayer.LastUnlockedLevel);
+    }
+
+    /// <summary>
     /// In a level, the resource bar's social points button without Viber offers to connect it; the
     /// sign-in through the messenger closes that offer.
     /// </summary>

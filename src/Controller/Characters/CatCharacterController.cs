@@ -152,10 +152,16 @@ namespace Modules.App.Controller.Characters
 
         /// <summary>
         /// Switches at once from Idle or when forced. Otherwise the state is queued for the next
-        /// Complete.
+        /// Complete. A given action callback runs once on the animation's action event, as one set
+        /// by SetActionOnceCallback.
         /// </summary>
         public void ChangeState(CatCharacterState characterState, bool forceChange = false, Action actionCallback = null)
         {
+            if (actionCallback != null)
+            {
+                SetActionOnceCallback(actionCallback);
+            }
+
             if(_characterState == CatCharacterState.Idle || forceChange == true)
             {
                 // Repeated taps do not restart a Tap animation that is already playing.

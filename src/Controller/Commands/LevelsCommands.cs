@@ -88,7 +88,7 @@ namespace Modules.App.Controller.Commands
 
             // Only a higher score replaces the result; a first win on a level with no result and
             // zero score also creates it here.
-            if (level.Scores < highScore)
+            if (level.Scores < highScore || level.Result == null)
             {
                 LevelResult levelResult = level.Result ?? new LevelResult();
                 levelResult.Scores = highScore;
@@ -98,8 +98,8 @@ namespace Modules.App.Controller.Commands
                 level.Result = levelResult;
             }
 
-            // Win counters advance only when a result exists, which it does once a positive score
-            // was ever recorded.
+            // Win counters advance only when a result exists, which the win above has made sure
+            // of.
             if (level.Result != null)
             {
                 if (amountStars == 3)

@@ -1331,9 +1331,10 @@ namespace Modules.App.Controller.Commands
         private void InternalPurchaseOffline(Purchase purchase, System.Action onCompleted, Action onFail)
         {
             // The offline path only proceeds when there is no connection. While still connected it
-            // reports failure.
+            // gives back the coins InternalPurchaseCommon spent and reports failure.
             if (_appInject.ConnectionModel.IsConnected)
             {
+                _appInject.CoinsCommands.AddCoins((int) purchase.Price.Price);
                 if (onFail != null)
                 {
                     onFail();
@@ -1690,8 +1691,9 @@ namespace Modules.App.Controller.Commands
             }
 
             // Before the level record is sent, every pending player reward is claimed except the
-            // hard tutorial one. These claims pass no callbacks, so their results are not awaited.
-            var rewards = _appInject.RewardModel.PlayerRewardsList;
+            // hard tutorial one. These claims pass no callbacks, so their results are not awaited;
+            // a copy is walked, as an offline claim takes its reward off the list at once.
+            var rewards = new List<Reward>(_appInject.RewardModel.PlayerRewardsList);
             if (rewards.Count > 0)
             {
                 for (int i = 0; i < rewards.Count; i++)
@@ -1821,7 +1823,7 @@ namespace Modules.App.Controller.Commands
                         }
                         // When the response has rewards but none has a local model, the first one
                         // is claimed right away. Completion then waits for that claim.
-                        if (rewards.Count == 0)
+                        if (rewards.Count == 0 && response.user_tutorial_rewards.Length > 0)
                         {
                             TutorialReceiveReward(response.user_tutorial_rewards[0].id,
                                 delegate
@@ -1911,11 +1913,13 @@ namespace Modules.App.Controller.Commands
             }
             else
             {
-                // Offline, the reward is granted from the local pending list. An unknown id fails.
+                // Offline, the reward is granted from the local pending list and taken off it. An
+                // unknown id fails.
                 var reward = _appInject.RewardModel.GetPlayerRewardById(rewardId);
                 if (reward != null)
                 {
                     _appInject.PlayerCommands.AddVirtualResource(reward.Resource);
+                    _appInject.RewardModel.RemovePlayerReward(reward);
                     if (onCompleted != null)
                     {
                         onCompleted();

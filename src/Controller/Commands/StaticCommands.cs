@@ -380,8 +380,9 @@ namespace Modules.App.Controller.Commands {
                 forTutorialCompletedReward.Description
                                                     = tutorialStatic.reward_description;
                 forTutorialCompletedReward.Title    = tutorialStatic.reward_title;
-                // The power-up reward is only put in the list and not attached to the tutorial
-                // level, so FindTutorialLevelByRward cannot find it.
+                // The power-up reward is attached to the tutorial level, as a gold one is, and put
+                // in the list.
+                powerupTutorialLevel.Reward         = forTutorialCompletedReward;
                 _appInject.RewardModel.RewardsList.Add(forTutorialCompletedReward);
 
                 tutorialLevel                       = powerupTutorialLevel;

@@ -412,8 +412,8 @@ namespace Modules.App.Controller.States {
             for (int i = 0; i < friends.Count; i++) {
                 int levelIndex = friends[i].LastUnlockedLevel - 1;
                 // Index 0, friends on level 1, is skipped as well, so no friend marker is placed
-                // on the first node.
-                if (levelIndex > 0) {
+                // on the first node; so is a level beyond the map's nodes.
+                if (levelIndex > 0 && levelIndex < nodes.Length) {
                     int addDelayOut = 0;
                     if (dictDuplicateFriends.ContainsKey(levelIndex + 1)) {
                         if (dictDuplicateFriends[levelIndex + 1] == -1) {
@@ -424,8 +424,6 @@ namespace Modules.App.Controller.States {
                         // ShowFriends/SetFriend call, carrying the total count.
                         dictDuplicateFriends[levelIndex + 1] = -1;
                     }
-                    // No upper bound check: a friend whose level lies beyond the node count would
-                    // index past the array.
                     nodes[levelIndex].ShowFriends(addDelayOut);
                     nodes[levelIndex].SetFriend(friends[i]);
                 }
