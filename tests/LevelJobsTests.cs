@@ -215,7 +215,8 @@ public class LevelJobsTests : GameTest
     /// <summary>
     /// Friends with 50 and 80 points on level 1 are beaten by the player's 100, one with 150 is not:
     /// the new record popup shows them before the result, Share opens the beaten friends to brag
-    /// to one of them, Share all brags to the other, and the result follows once.
+    /// to one of them, Share all brags to the other, and the result follows once; the ask popup
+    /// then brags to the friend still listed.
     /// </summary>
     [Fact]
     public void BeatingFriendsShowsTheNewRecordAndBragsToThemBeforeTheResult()
@@ -264,5 +265,11 @@ public class LevelJobsTests : GameTest
         Assert.False(App.UIService.BeatedFriendsPopup.IsVisible());
         Assert.Equal(LevelTargetPopupType.AfterLevelWin, Result.LevelTargetPopupType);
         Assert.True(Result.IsVisible());
+
+        // The ask popup lists the friend still beaten and brags to them.
+        App.UIService.Show(App.UIService.AskFriendsPopup);
+        Run("tap FriendsPanelItem OnButtonClicked");
+        WaitFor(() => !App.UIService.AskFriendsPopup.IsVisible());
+        Assert.Equal(shown[1], GameServer.ViberMessages()[^1]);
     }
 }

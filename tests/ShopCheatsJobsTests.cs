@@ -128,9 +128,29 @@ public class ShopCheatsJobsTests : GameTest
         App.UIService.ShowGetLivesPopup();
         Run("tap GetLivesPopup OnRefillOnButtonClicked");
         WaitFor(() => App.UIService.ShopPopup.IsVisible());
+        BackFromTheShopAndTapAgain("GetLivesPopup OnRefillOnButtonClicked");
+        Run("tap ShopPopup OnCloseButtonClicked");
+        Run("tap GetLivesPopup OnCloseButtonClicked");
+        App.StoreModel.CurrentPurchase = App.StoreModel.GetPurchaseByType(VirtualResourceType.PowerupRemoveLine);
+        App.UIService.ShowPowerupPurchasePopup();
+        Run("tap PowerupPurchasePopup OnPurchaseButtonClicked");
+        WaitFor(() => App.UIService.ShopPopup.IsVisible());
+        BackFromTheShopAndTapAgain("PowerupPurchasePopup OnPurchaseButtonClicked");
 
         Run("tap CheatsPanel OnResetProgressButtonClicked");
         WaitFor(() => Coins == 500 && Lives == 5 && App.PlayerModel.CurrentPlayer.LastUnlockedLevel == 1);
+    }
+
+    /// <summary>
+    /// A purchase popup that sent the player to the shop for coins opens it again when its buy
+    /// button is tapped after the shop is closed.
+    /// </summary>
+    private static void BackFromTheShopAndTapAgain(string tap)
+    {
+        Run("tap ShopPopup OnCloseButtonClicked");
+        WaitFor(() => !App.UIService.ShopPopup.IsVisible());
+        Run("tap " + tap);
+        WaitFor(() => App.UIService.ShopPopup.IsVisible());
     }
 
     [Fact]

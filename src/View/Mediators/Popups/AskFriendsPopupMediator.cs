@@ -51,9 +51,15 @@ namespace Modules.App.View.Mediators.Popups
 		private void AskFriendsPopup_AskClicked(string userId)
 		{
 			_appInject.SoundService.PlayClickSfx();
-			// The item button is disabled after one click to stop repeated requests; it is only
-			// re-enabled in the success handler below.
+			// The item button is disabled after one click to stop repeated requests; it is
+			// re-enabled in the success handler below, or when the request fails.
 			_askFriendsPopup.SetAskFriendsPanelItemButtonInteractable(userId, state: false);
+			_appInject.ViberCommands.SendBragsBeatForUser(userId, _appInject.InGameModel.LevelNumber, Viber_SendBragsBeatForUserSuccess,
+				errorCode =>
+				{
+					_askFriendsPopup.SetAskFriendsPanelItemButtonInteractable(userId, state: true);
+					_appInject.UIService.ShowMessageErrorDialog();
+				});
 		}
 
 		/// <summary>

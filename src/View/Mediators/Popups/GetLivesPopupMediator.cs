@@ -130,8 +130,8 @@ namespace Modules.App.View.Mediators.Popups
         {
             _appInject.SoundService.PlayClickSfx();
 
-            // Prevents a second purchase until success, failure or a connection error clears the
-            // flag.
+            // Prevents a second purchase until success, failure, a connection error or the shop
+            // opening clears the flag.
             if (_purchaseClicked)
             {
                 return;
@@ -154,7 +154,8 @@ namespace Modules.App.View.Mediators.Popups
 
                 if (!hasCoins)
                 {
-                    // shows shop popup
+                    // shows shop popup; refill can be tapped again once the player is back
+                    _purchaseClicked = false;
                     _appInject.UIService.ShowShopPopup();
 
                     return;

@@ -132,10 +132,11 @@ namespace Modules.App.View.Mediators.Popups
                     {
                         Purchase purchase = _storeModel.CurrentPurchase;
                         int coins = ((int)purchase.Price.Price);
-                        // Without enough coins the shop opens; the flag stays set, so this popup
-                        // ignores further buy taps until it is shown again.
+                        // Without enough coins the shop opens; the flag is cleared, so buy can be
+                        // tapped again once the player is back.
                         if (!_appInject.CoinsCommands.HasCoinsFor(coins))
                         {
+                            _purchaseClicked = false;
                             _appInject.UIService.ShowShopPopup();
                             return;
                         }

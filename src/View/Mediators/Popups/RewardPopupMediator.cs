@@ -93,9 +93,9 @@ namespace Modules.App.View.Mediators.Popups
                 {
                     _appInject.ServerCommands.TutorialReceiveReward(reward.Id, () =>
                     {
-                        // Captures the field, not the local reward, so if the popup hides before
-                        // the server answers, null is dispatched.
-                        _appInject.RewardSuccessSignal.Dispatch(_reward);
+                        // Captures the local reward, which stays set if the popup hides before the
+                        // server answers.
+                        _appInject.RewardSuccessSignal.Dispatch(reward);
                     }, null);
                 }
             }
