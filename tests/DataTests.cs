@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text;
 using Modules.App.Data.Levels;
 using Modules.App.Data.Users;
 using Modules.App.Extensions;
@@ -38,6 +40,12 @@ public class DataTests
         buffer.Push(BufferDataType.LevelResult, new[] { 3 });
         buffer.Push(BufferDataType.TutorialRecord, "t");
         buffer.Release();
+        // A third record cut short, as by a write the app did not finish, is not read.
+        using (var file = File.Open(Path.Combine(Application.persistentDataPath, "buffer"), FileMode.Append))
+        {
+            file.Write(BitConverter.GetBytes(40), 0, 4);
+            file.Write(Encoding.UTF8.GetBytes("{\"type\":"), 0, 8);
+        }
 
         buffer.Initialize();
         List<BufferDataItem> items = buffer.Read();

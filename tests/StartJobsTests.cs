@@ -39,6 +39,12 @@ public class StartJobsTests : GameTest
 
         Assert.Equal(1, App.StaticModel.StaticVersion);
         Assert.Equal(1, (int)JObject.Parse(File.ReadAllText(saved))["static_version"]);
+
+        // A saved copy cut short is passed over for the bundled data.
+        File.WriteAllText(saved, File.ReadAllText(saved).Substring(0, 100));
+        Restart();
+        WaitFor(() => GameObject.Find("_connectionMenuPanel") != null, 30);
+        Assert.Equal(1, App.StaticModel.StaticVersion);
     }
 
     [Fact]
@@ -69,6 +75,12 @@ public class StartJobsTests : GameTest
         Engine.RunFor(1f);
         Assert.False(App.UIService.LoadingPopup.IsVisible());
         Assert.NotNull(GameObject.Find("_connectionMenuPanel"));
+
+        // The messenger's profile refused, with no id or photo, fails with its status.
+        int status = 0;
+        App.ViberService.GetUserProfile(profile => status = -1, errorCode => status = errorCode);
+        WaitFor(() => status != 0);
+        Assert.Equal(2, status);
 
         SendViberToken(ViberToken);
         WaitFor(() => IsIn(StateType.InGame), 30);

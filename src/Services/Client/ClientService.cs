@@ -90,8 +90,8 @@ namespace Modules.App.Services.Client
 		
 		NetworkStaticData LoadStaticData() 
 		{
-			// A saved copy wins over the bundled resource; if it fails to parse, the method
-			// returns null instead of falling back to the bundled data.
+			// A saved copy wins over the bundled resource; if it fails to parse, the bundled data
+			// is read instead.
 			if(File.Exists(Application.persistentDataPath + PathStaticData))
 			{    
 				string config = File.ReadAllText(Application.persistentDataPath + PathStaticData);
@@ -104,7 +104,8 @@ namespace Modules.App.Services.Client
                 {
                     data = null;
                 }
-				return data;
+				if (data != null)
+					return data;
 			}
 
 			string str = LoaderLevelDataFromResource.LoadFromResource (NameStaticData);
@@ -344,9 +345,10 @@ namespace Modules.App.Services.Client
 			_appInject.ServerCommands.SocialRatingLevel (numberLevel, (List<LevelScore> scores) => 
 			{
                 List<Friend> beatedFriends = _appInject.FriendModel.GetBeatedFriends(numberLevel, newScore, lastScore);
-                // Inside the callback the model is read again, assuming the server request has
-                // filled it.
-                beatedFriends.Sort();
+                // Inside the callback the model is read again; a reply without the level's scores
+                // leaves it without them, and null is passed on.
+                if (beatedFriends != null)
+                    beatedFriends.Sort();
                 if (onCompleted != null) 
 				{
                     onCompleted (beatedFriends);

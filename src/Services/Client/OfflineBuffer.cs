@@ -81,13 +81,14 @@ namespace Modules.App.Services.Client
 				_stream.Seek(0, SeekOrigin.Begin);
 
 				var buffLenBytes = new byte[4];//int
-				// Stops when no more length prefix can be read; each record is read only by its
-				// stated length.
-				while (_stream.Read(buffLenBytes, 0, buffLenBytes.Length) > 0)
+				// Stops when no whole length prefix or record can be read, as after a write that
+				// was cut short; each record is read only by its stated length.
+				while (_stream.Read(buffLenBytes, 0, buffLenBytes.Length) == buffLenBytes.Length)
 				{
 					var len = BitConverter.ToInt32(buffLenBytes, 0);
 					var buffData = new byte[len];
-					_stream.Read(buffData, 0, buffData.Length);
+					if (_stream.Read(buffData, 0, buffData.Length) < len)
+						break;
 					var json = System.Text.Encoding.UTF8.GetString(buffData, 0, buffData.Length);
 					UnityEngine.Debug.Log(json);
 					var item = JsonConvert.DeserializeObject<BufferDataItem>(json);

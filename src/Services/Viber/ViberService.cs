@@ -520,10 +520,11 @@ namespace Modules.App.Services.Viber
 
         public void DownloadPhoto(string photoId, Action<Texture2D> onComplete)
         {
-            // An empty id reports null to the caller, and the download is still attempted.
+            // An empty id reports null to the caller, and no download is attempted.
             if (string.IsNullOrEmpty(photoId) && onComplete != null)
             {
                 onComplete(null);
+                return;
             }
             string tmpURL = _viberConfiguration.ShareURL + ViberRequest.ShareHostDownloadPhoto;
             string url = string.Format(tmpURL, photoId);
@@ -567,9 +568,9 @@ namespace Modules.App.Services.Viber
                 {
                     onFail(-1);
                 }
+                yield break;
             }
 
-            // The request is sent even after a -1 report, so onFail can fire twice for one call.
             yield return request.Send();
 
             if (request.exception != null)
@@ -633,6 +634,11 @@ namespace Modules.App.Services.Viber
         /// </summary>
         private string ReplaceASCIICodes(string str)
         {
+            // A reply without the field, as an error status is, has nothing to decode.
+            if (str == null)
+            {
+                return null;
+            }
             str = str.Replace("%2B", "+");
             str = str.Replace("%2F", "/");
 
