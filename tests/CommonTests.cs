@@ -10,6 +10,7 @@ using Modules.App.Services.SQLite;
 using Modules.App.Services.SQLite.Wrap;
 using Modules.Game.Core.Data.Types.Enum.Input;
 using Common.Tools.Signal.Impl;
+using Common.Utils;
 using Xunit;
 
 namespace Tests
@@ -171,6 +172,17 @@ namespace Tests
             signal.Dispatch(6);
 
             Assert.Equal(new[] { "first 5", "third", "third" }, calls);
+        }
+
+        #endregion
+
+        #region ProductUtils
+
+        [Fact]
+        public void Prices_SplitIntoCurrencyAndAnAmountWithADecimalDot()
+        {
+            Assert.Equal(new[] { "€", "1234.56" }, ProductUtils.ParsePrice("1.234,56 €"));
+            Assert.Equal(new[] { "$", "5" }, ProductUtils.ParsePrice("$5"));
         }
 
         #endregion

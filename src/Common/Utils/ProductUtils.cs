@@ -12,8 +12,9 @@ namespace Common.Utils
         public static string[] ParsePrice(string priceFromGoogle)
         {
             // The trailing class takes digits, commas, dots, whitespace and no-break spaces, so
-            // grouped amounts stay in one match. Any trailing space is trimmed later.
-            const string amountPattern = @"(?:[0-9]{1,3})(?:[0-9,.\s\xA0]+)";
+            // grouped amounts stay in one match; a single digit matches alone. Any trailing space
+            // is trimmed later.
+            const string amountPattern = @"(?:[0-9]{1,3})(?:[0-9,.\s\xA0]*)";
             Match amountMatch = Regex.Match(priceFromGoogle, amountPattern);
             string amountValue = amountMatch.Value;
 
@@ -46,12 +47,17 @@ namespace Common.Utils
         }
 
         /// <summary>
-        /// A comma one or two characters from the end is read as the decimal mark and becomes '.'.
+        /// A comma one or two characters from the end is read as the decimal mark and becomes '.';
+        /// the dots before it then group thousands and are dropped.
         /// </summary>
         private static string CurrencyToDecimalFormat(string value)
         {
             if (value.Length >= 3)
             {
+                if (value[value.Length - 2] == ',' || value[value.Length - 3] == ',')
+                {
+                    value = value.Replace(".", string.Empty);
+                }
                 char[] valueChars = value.ToCharArray();
                 if (valueChars[valueChars.Length - 2] == ',')
                 {

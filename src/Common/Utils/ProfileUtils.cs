@@ -30,7 +30,7 @@ namespace Common.Utils
 
             TimeSpan ts = _profiledItems[key].Elapsed;
 
-            string elapsedTime = string.Format("{0:00}:{1:00}:{2:00}.{3:00}",
+            string elapsedTime = string.Format("{0:00}:{1:00}:{2:00}.{3:000}",
                 ts.Hours, ts.Minutes, ts.Seconds,
                 ts.Milliseconds);
 
