@@ -201,6 +201,9 @@ namespace Modules.Map
             }
             tempSize = Mathf.Clamp(tempSize, _minCameraSize, _maxCameraSize);
 
+            // The pinch target and its smoothed size start from the new size too.
+            _cameraSize = tempSize;
+            _lerpedCameraSize = tempSize;
             _mapCamera.orthographicSize = tempSize;
             CalculateViewRange();
             ApplyScroll();
@@ -246,7 +249,10 @@ namespace Modules.Map
                 return;
             }
 
-            _mapCamera.orthographicSize = DefaultCameraSize;
+            // Back to the default size within the zoom limits, which the next pinch starts from.
+            _cameraSize = Mathf.Clamp(DefaultCameraSize, _minCameraSize, _maxCameraSize);
+            _lerpedCameraSize = _cameraSize;
+            _mapCamera.orthographicSize = _cameraSize;
             CalculateViewRange();
             ApplyScroll();
         }
